@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

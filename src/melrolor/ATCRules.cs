@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using SkinnedModel;
 using Microsoft.Xna.Framework.GamerServices;
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Net;
 
 using melrolor;
-using Microsoft.Xna.Framework.Avatar;
 
 
 namespace melrolor
@@ -81,8 +80,9 @@ namespace melrolor
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
 
-            // Anti aliasing
-            graphics.PreferMultiSampling = true;
+            // Anti aliasing stays off: MonoGame DesktopGL asks for 32 samples at the first device, which
+            // most displays and Xvfb cannot give, and the game fails to start.
+            graphics.PreferMultiSampling = false;
 
             graphics.ApplyChanges();
 
@@ -200,6 +200,14 @@ namespace melrolor
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Update(GameTime gameTime)
         {
+            // The sign-in, Live, trial and purchase flags follow the gamer services every frame.
+            SignedInGamer gamer = DartsPlayerManager.getSignedInGamer(DartsPlayerManager.ControllingPlayer);
+            SignedIn = gamer != null;
+            SignedIn2 = DartsPlayerManager.getSignedInGamer(DartsPlayerManager.ControllingPlayer2) != null;
+            SignedIntoLive = SignedIn && gamer.IsSignedInToLive;
+            TrialMode = Guide.IsTrialMode;
+            BuyAllowed = SignedIntoLive && gamer.Privileges.AllowPurchaseContent;
+
             // Components, including gamer services, update before the leaderboard.
             base.Update(gameTime);
 

@@ -66,6 +66,7 @@ namespace melrolor {
         public Texture2D gamerPicture;
         public Rating Rating = null;
         public int Skill;
+        private Random rnd { get { return DartsArena.Global.Rnd; } }
         protected PlayerStateEnum playerState=PlayerStateEnum.Idle;
         
         /// <summary>

@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
 using Moserware.Skills;
 using Moserware.Skills.TrueSkill;
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

@@ -6,9 +6,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Session;
 
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

@@ -199,7 +199,7 @@ namespace melrolor
             SpriteBatch g = DartsArena.Global.ScreenManager.SpriteBatch;
             // BackToFront sorting means the layer depths passed to Draw decide which sprites
             // appear on top.
-            g.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            g.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             //draws the game
             if (this.DartsMatch != null)

@@ -137,7 +137,7 @@ namespace melrolor
 
             foreach (DartsPlayer p in DartsMatch.MatchLayout.PlayerList)
             {
-                if (DartsPlayer.PlayerTypeEnum.Human == p.PlayerType || p.PlayerType == DartsPlayer.PlayerTypeEnum.LocalNetworkPlayer) // only human or local network player
+                if (DartsPlayer.PlayerTypeEnum.LocalPlayer == p.PlayerType || p.PlayerType == DartsPlayer.PlayerTypeEnum.LocalNetworkPlayer) // only human or local network player
                 {
                     if (!p.Name.Equals(winnerName)) // Loser
                     {

@@ -5,9 +5,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Session;
 
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {
@@ -153,7 +153,7 @@ namespace melrolor
             // top of the message.
             usagePosition.Y = textPosition.Y + ScreenManager.Font.LineSpacing * 1.1f;
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
             
             // The background includes a border somewhat larger than the text itself.
             Rectangle backgroundRectangle = new Rectangle((int)Math.Min(usagePosition.X, textPosition.X),
@@ -176,8 +176,8 @@ namespace melrolor
             ScreenManager.SpriteBatch.Begin();
             // Alpha scales with the transition. The product is taken before the division, so at
             // TransitionAlpha 128 the border alpha is 192*128/255 = 96.
-            ScreenManager.DrawRectangle(borderRectangle,new Color(128, 128, 128, (byte)(192*TransitionAlpha/255)));
-            ScreenManager.DrawRectangle(backgroundRectangle, new Color(0, 0, 0, (byte)(232 * TransitionAlpha / 255)));
+            ScreenManager.DrawRectangle(borderRectangle,new Color(128, 128, 128, 192*TransitionAlpha/255));
+            ScreenManager.DrawRectangle(backgroundRectangle, new Color(0, 0, 0, 232 * TransitionAlpha / 255));
             ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, message, textPosition, color);
             if (accept && cancel)
             {

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
-using DartsArena;
+using static melrolor.DartsArena;
 #endregion
 
 namespace melrolor

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using DartsArena;
+using static melrolor.DartsArena;
 
 namespace melrolor
 {

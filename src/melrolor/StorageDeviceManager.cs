@@ -49,4 +49,94 @@ namespace melrolor
         }
         #endregion
     }
+
+    /// <summary>
+    /// Keeps the storage device the player picked. The selector is shown and its result and a
+    /// lost device are reported from Update, on the game thread; after DeviceSelectorCanceled
+    /// or DeviceDisconnected an EventResponse of Prompt or Force shows the selector again.
+    /// </summary>
+    public class StorageDeviceManager : GameComponent
+    {
+        #region Fields
+        private Microsoft.Xna.Framework.Storage.StorageDevice device;
+        private bool showSelector = false;
+        private IAsyncResult selectorResult;
+        #endregion
+
+        #region Events
+        public event EventHandler DeviceSelected;
+        public event EventHandler<StorageDeviceEventArgs> DeviceSelectorCanceled;
+        public event EventHandler<StorageDeviceEventArgs> DeviceDisconnected;
+        #endregion
+
+        public StorageDeviceManager(Game game)
+            : base(game)
+        {
+        }
+
+        /// <summary>
+        /// Null until a device is selected, and again once it is disconnected.
+        /// </summary>
+        public Microsoft.Xna.Framework.Storage.StorageDevice Device
+        {
+            get { return device; }
+        }
+
+        /// <summary>
+        /// The selector opens on the next Update that finds the Guide closed.
+        /// </summary>
+        public void PromptForDevice()
+        {
+            showSelector = true;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (device != null && !device.IsConnected)
+            {
+                device = null;
+                StorageDeviceEventArgs args = new StorageDeviceEventArgs();
+                if (DeviceDisconnected != null)
+                    DeviceDisconnected(this, args);
+                HandleEventResponse(args);
+            }
+
+            if (showSelector && selectorResult == null && !Guide.IsVisible)
+            {
+                showSelector = false;
+                selectorResult = Guide.BeginShowStorageDeviceSelector(null, null);
+            }
+
+            // A cancelled selector gives no device.
+            if (selectorResult != null && selectorResult.IsCompleted)
+            {
+                device = Guide.EndShowStorageDeviceSelector(selectorResult);
+                selectorResult = null;
+
+                if (device != null)
+                {
+                    if (DeviceSelected != null)
+                        DeviceSelected(this, EventArgs.Empty);
+                }
+                else
+                {
+                    StorageDeviceEventArgs args = new StorageDeviceEventArgs();
+                    if (DeviceSelectorCanceled != null)
+                        DeviceSelectorCanceled(this, args);
+                    HandleEventResponse(args);
+                }
+            }
+
+            base.Update(gameTime);
+        }
+
+        private void HandleEventResponse(StorageDeviceEventArgs args)
+        {
+            if (args.EventResponse == StorageDeviceSelectorEventResponse.Prompt ||
+                args.EventResponse == StorageDeviceSelectorEventResponse.Force)
+            {
+                showSelector = true;
+            }
+        }
+    }
 }

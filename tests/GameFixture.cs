@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using melrolor;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The one real game of the test run (it needs a display: Xvfb in CI), stepped frame by frame.
+    /// </summary>
+    public class GameFixture : IDisposable
+    {
+        internal DartsArena Game;
+
+        public GameFixture()
+        {
+            Environment.SetEnvironmentVariable("DARTS_STORAGE", Path.Combine(Path.GetTempPath(), "darts-tests-" + Guid.NewGuid()));
+            // The rival names are read from Content/androidnames.txt in the working directory.
+            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            Game = new DartsArena();
+            Game.RunOneFrame();
+        }
+
+        internal List<GameScreen> Screens
+        {
+            get { return (List<GameScreen>)typeof(ScreenManager).GetField("screens", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.ScreenManager); }
+        }
+
+        internal GameScreen Top
+        {
+            get { return Screens.Last(s => s.ScreenState == ScreenState.TransitionOn || s.ScreenState == ScreenState.Active); }
+        }
+
+        internal void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Hands a fresh press of the keys to the screen with the focus, as the ScreenManager does,
+        /// then runs a frame.
+        /// </summary>
+        internal void Press(params Keys[] keys)
+        {
+            InputState input = new InputState();
+            input.CurrentKeyboardState = new KeyboardState(keys);
+            Top.HandleInput(input);
+            Frames(1);
+        }
+
+        internal void SignOut()
+        {
+            ((IList<SignedInGamer>)typeof(SignedInGamerCollection).BaseType.GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gamer.SignedInGamers)).Clear();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
