@@ -3,10 +3,83 @@ using System;
 namespace Moserware.Numerics
 {
     /// <summary>
-    /// The normal distribution: density, cumulative distribution and its inverse.
+    /// A normal distribution, and the normal density, cumulative distribution and its inverse.
     /// </summary>
     public class GaussianDistribution
     {
+        // Kept in precision (1/σ²) and precision-mean (μ/σ²) form, where products and quotients of
+        // densities are sums and differences. Precision 0 is the flat distribution.
+        private GaussianDistribution(double precisionMean, double precision)
+        {
+            PrecisionMean = precisionMean;
+            Precision = precision;
+        }
+
+        public double PrecisionMean { get; private set; }
+
+        public double Precision { get; private set; }
+
+        public double Mean
+        {
+            get { return PrecisionMean / Precision; }
+        }
+
+        public double Variance
+        {
+            get { return 1 / Precision; }
+        }
+
+        public double StandardDeviation
+        {
+            get { return Math.Sqrt(Variance); }
+        }
+
+        public static GaussianDistribution FromPrecisionMean(double precisionMean, double precision)
+        {
+            return new GaussianDistribution(precisionMean, precision);
+        }
+
+        /// <summary>
+        /// The normalised product of the two densities.
+        /// </summary>
+        public static GaussianDistribution operator *(GaussianDistribution left, GaussianDistribution right)
+        {
+            return new GaussianDistribution(left.PrecisionMean + right.PrecisionMean, left.Precision + right.Precision);
+        }
+
+        /// <summary>
+        /// The normalised quotient: left with right's share taken out.
+        /// </summary>
+        public static GaussianDistribution operator /(GaussianDistribution numerator, GaussianDistribution denominator)
+        {
+            return new GaussianDistribution(numerator.PrecisionMean - denominator.PrecisionMean, numerator.Precision - denominator.Precision);
+        }
+
+        /// <summary>
+        /// How far apart two distributions are: the larger of the precision-mean change and the
+        /// square root of the precision change.
+        /// </summary>
+        public static double AbsoluteDifference(GaussianDistribution left, GaussianDistribution right)
+        {
+            return Math.Max(Math.Abs(left.PrecisionMean - right.PrecisionMean), Math.Sqrt(Math.Abs(left.Precision - right.Precision)));
+        }
+
+        /// <summary>
+        /// log ∫ N(x; left) N(x; right) dx = log N(μl - μr; 0, σl² + σr²); a flat side counts as 1,
+        /// so its log is 0.
+        /// </summary>
+        public static double LogProductNormalization(GaussianDistribution left, GaussianDistribution right)
+        {
+            if (left.Precision == 0 || right.Precision == 0)
+            {
+                return 0;
+            }
+
+            double variance = left.Variance + right.Variance;
+            double meanDifference = left.Mean - right.Mean;
+            return -0.5 * (Math.Log(2 * Math.PI * variance) + meanDifference * meanDifference / variance);
+        }
+
         /// <summary>
         /// Density of the standard normal at x.
         /// </summary>
