@@ -522,7 +522,12 @@ namespace Microsoft.Xna.Framework.Net
                 if (ended)
                     return;
                 ended = true;
-                Raise(SessionEnded, new NetworkSessionEndedEventArgs(reason));
+                // The gamers across the link leave first, as when their machine goes away.
+                foreach (NetworkGamer gamer in new List<NetworkGamer>(allGamers))
+                    if (!gamer.IsLocal && !IsDisposed)
+                        ApplyLeft(gamer.Id);
+                if (!IsDisposed)
+                    Raise(SessionEnded, new NetworkSessionEndedEventArgs(reason));
             });
         }
 
