@@ -54,6 +54,18 @@ namespace Tests
             Frames(1);
         }
 
+        /// <summary>
+        /// Runs the game's own Update in 250 ms frames (it reads ElapsedGameTime.Milliseconds, so
+        /// frames stay under a second) until the condition holds.
+        /// </summary>
+        internal void StepUntil(Func<bool> done)
+        {
+            MethodInfo update = typeof(Microsoft.Xna.Framework.Game).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 3000 && !done(); i++)
+                update.Invoke(Game, new object[] { new Microsoft.Xna.Framework.GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(250)) });
+            Assert.True(done());
+        }
+
         internal void SignOut()
         {
             ((IList<SignedInGamer>)typeof(SignedInGamerCollection).BaseType.GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gamer.SignedInGamers)).Clear();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace melrolor
 {
@@ -33,6 +34,7 @@ namespace melrolor
         {
             Dart d = t.getThrow(pos - 1);
             if (d == null) return 0;
+            d = Singles.Concat(Doubles).Concat(Triples).FirstOrDefault(f => f.Number == d.Number && f.Multiplier == d.Multiplier) ?? d;
             int multiplier = d.Multiplier;
             int rank = -1;
             switch (multiplier)

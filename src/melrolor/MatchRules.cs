@@ -219,6 +219,7 @@ namespace melrolor
                    timer -= gameTime.ElapsedGameTime.Milliseconds;
                    if (timer <= 0)
                    {
+                       DartsArena.Global.ScreenManager.RemoveScreen(messageBox);
                        DartsMatch.GameState = DartsMatch.GameStateEnum.Finished;
                    }
                    break;
