@@ -72,7 +72,7 @@ namespace melrolor
         int listStart = 0;
         /// <summary>
         /// Number of entries requested per leaderboard and the bound for paging; Draw shows ranks
-        /// listStart+1 to listStart+9 only.
+        /// listStart+1 to listStart+10.
         /// </summary>
         int maxEntries = 100;
 
@@ -83,7 +83,7 @@ namespace melrolor
         /// </summary>
         int delayTimer = 0;
         bool delay = false;
-        bool loading = false;
+        bool loading { get { return LeaderboardManager.Instance.Loading; } }
         
 
         int horizontalSpace = 220;
@@ -312,9 +312,10 @@ namespace melrolor
 
 
             // Only the Milliseconds component of the elapsed time is subtracted; the fetch fires
-            // on the first frame after the timer reaches zero while delay is still set.
+            // on the first frame after the timer reaches zero while delay is still set and the
+            // scores have loaded.
             delayTimer -= gameTime.ElapsedGameTime.Milliseconds;
-            if (delayTimer <= 0 && delay)
+            if (delayTimer <= 0 && delay && !loading)
             {
                 delay = false;
                 getLeaderboards();
@@ -453,8 +454,8 @@ namespace melrolor
             }
             else
             {
-                // Shows nine rows per page even though paging steps by 10.
-                for (int i = listStart; i < (listStart+9); i++)
+                // Shows ten rows per page, as paging steps by 10.
+                for (int i = listStart; i < (listStart+10); i++)
                 {
                     position.X = menuPos.X + horizontalSpace;
 
