@@ -30,14 +30,30 @@ namespace Tests
         }
 
         [Fact]
-        public void ThreeTeamFreeForAll()
+        public void TwoTeamsOfTwo()
         {
-            var r = TrueSkillCalculator.CalculateNewRatings(Info, Teams.Concat(new Team(P1, Info.DefaultRating), new Team(P2, Info.DefaultRating), new Team(P3, Info.DefaultRating)), 3, 1, 2);
-            Assert.True(r[P2].Mean > 30);
-            Assert.Equal(25, r[P3].Mean, 3);
-            Assert.True(r[P1].Mean < 20);
-            Assert.Equal(r[P1].StandardDeviation, r[P2].StandardDeviation, 3);
-            Assert.True(r[P3].StandardDeviation < r[P2].StandardDeviation && r[P2].StandardDeviation < 7);
+            Player p4 = new Player(4);
+            var r = TrueSkillCalculator.CalculateNewRatings(Info, Teams.Concat(new Team().AddPlayer(P1, Info.DefaultRating).AddPlayer(P2, Info.DefaultRating),
+                                                                             new Team().AddPlayer(P3, Info.DefaultRating).AddPlayer(p4, Info.DefaultRating)), 1, 2);
+            // One difference, so the graph is exact: c² = 4(σ² + τ² + β²), the library's ε = Φ⁻¹(0.55)·√2·β,
+            // μ' = μ ± (σ² + τ²)/c·v(0, ε/c), σ'² = (σ² + τ²)(1 - (σ² + τ²)/c²·w(0, ε/c)).
+            Assert.Equal(28.0686, r[P1].Mean, 3);
+            Assert.Equal(28.0686, r[P2].Mean, 3);
+            Assert.Equal(21.9314, r[p4].Mean, 3);
+            Assert.Equal(7.7775, r[P3].StandardDeviation, 0.0005);
+        }
+
+        [Fact]
+        public void ThreeTeamsWithADraw()
+        {
+            // The first two draw, both ahead of the third: the within factor holds their means together,
+            // and the second, who meets the third, ends a little higher.
+            var r = TrueSkillCalculator.CalculateNewRatings(Info, Teams.Concat(new Team(P1, Info.DefaultRating), new Team(P2, Info.DefaultRating), new Team(P3, Info.DefaultRating)), 1, 1, 2);
+            Assert.Equal(r[P1].Mean, r[P2].Mean, 0.01);
+            Assert.True(r[P2].Mean >= r[P1].Mean && r[P1].Mean > 27);
+            // Beaten by both, the third falls further than the two rise.
+            Assert.True(r[P3].Mean < 50 - r[P2].Mean);
+            Assert.True(r[P1].StandardDeviation < r[P3].StandardDeviation && r[P3].StandardDeviation < 7);
         }
 
         [Fact]
@@ -52,9 +68,10 @@ namespace Tests
         }
 
         [Fact]
-        public void OneTeamThrows()
+        public void OneTeamOrAnEmptyTeamThrows()
         {
             Assert.Throws<ArgumentException>(() => TrueSkillCalculator.CalculateNewRatings(Info, Teams.Concat(new Team(P1, Info.DefaultRating)), 1));
+            Assert.Throws<ArgumentException>(() => TrueSkillCalculator.CalculateNewRatings(Info, Teams.Concat(new Team(P1, Info.DefaultRating), new Team()), 1, 2));
         }
     }
 }
