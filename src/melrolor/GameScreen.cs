@@ -69,11 +69,6 @@ namespace melrolor
             get { return screenState; }
         }
 
-        public bool IsExiting
-        {
-            get { return isExiting; }
-        }
-
         /// <summary>
         /// True while the screen is on or transitioning on and no other screen has focus.
         /// </summary>
@@ -102,8 +97,6 @@ namespace melrolor
         #region Initialization
 
         public virtual void LoadContent() { }
-
-        public virtual void UnloadContent() { }
 
         #endregion
 

@@ -68,12 +68,6 @@ namespace melrolor
                 screen.LoadContent();
         }
 
-        protected override void UnloadContent()
-        {
-            foreach (GameScreen screen in screens)
-                screen.UnloadContent();
-        }
-
         #endregion
 
         #region Update and Draw
@@ -146,9 +140,7 @@ namespace melrolor
         /// </summary>
         public void RemoveScreen(GameScreen screen)
         {
-            if (screens.Remove(screen) && contentLoaded)
-                screen.UnloadContent();
-
+            screens.Remove(screen);
             screensToUpdate.Remove(screen);
         }
 
