@@ -9,27 +9,19 @@ namespace Microsoft.Xna.Framework.Net
 {
     public enum NetworkSessionType
     {
-        Local,
         SystemLink,
-        PlayerMatch,
-        Ranked
+        PlayerMatch
     }
 
-    [Flags]
     public enum SendDataOptions
     {
-        None = 0,
-        Reliable = 1,
-        InOrder = 2,
-        ReliableInOrder = 3,
-        Chat = 4
+        Reliable,
+        InOrder
     }
 
     public enum NetworkSessionEndReason
     {
-        ClientSignedOut,
         HostEndedSession,
-        RemovedByHost,
         Disconnected
     }
 

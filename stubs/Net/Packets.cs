@@ -17,12 +17,6 @@ namespace Microsoft.Xna.Framework.Net
             get { return (int)BaseStream.Length; }
         }
 
-        public int Position
-        {
-            get { return (int)BaseStream.Position; }
-            set { BaseStream.Position = value; }
-        }
-
         public void Write(Vector2 value)
         {
             Write(value.X);
