@@ -297,14 +297,13 @@ namespace Microsoft.Xna.Framework.Net
                 PostData(sender.Id, to, data);
             if (to != ToAll && recipient.IsLocal)
                 return;
-            byte[] frame = DataFrame(sender.Id, to, data);
             if (IsHost)
                 lock (sync)
-                    Route(to, frame, null);
+                    Route(sender.Id, to, data, null);
             else
                 try
                 {
-                    host.Send(frame);
+                    host.Send(DataFrame(sender.Id, to, data));
                 }
                 catch (Exception)
                 {
@@ -399,7 +398,7 @@ namespace Microsoft.Xna.Framework.Net
                     byte to = r.ReadByte();
                     byte[] data = r.ReadBytes(r.ReadInt32());
                     lock (sync)
-                        Route(to, DataFrame(from, to, data), peer);
+                        Route(from, to, data, peer);
                 }
             }
             catch (Exception)
@@ -420,18 +419,16 @@ namespace Microsoft.Xna.Framework.Net
             }
         }
 
-        // Host only, under the lock: hands a data frame to the host's gamers and the peers it is for.
-        void Route(byte to, byte[] frame, Peer origin)
+        // Host only, under the lock: hands data to the host's gamers and the peers it is for.
+        void Route(byte from, byte to, byte[] data, Peer origin)
         {
             Entry target = null;
             foreach (Entry entry in roster)
                 if (entry.Id == to)
                     target = entry;
-            if (to == ToAll || (target != null && target.IsHost))
-            {
-                if (origin != null)
-                    PostData(frame[1], to, SliceData(frame));
-            }
+            if (origin != null && (to == ToAll || (target != null && target.IsHost)))
+                PostData(from, to, data);
+            byte[] frame = DataFrame(from, to, data);
             if (to == ToAll)
                 Broadcast(frame, origin);
             else if (target != null && target.Peer != null && target.Peer != origin)
@@ -583,13 +580,6 @@ namespace Microsoft.Xna.Framework.Net
             BitConverter.GetBytes(data.Length).CopyTo(frame, 3);
             data.CopyTo(frame, 7);
             return frame;
-        }
-
-        static byte[] SliceData(byte[] frame)
-        {
-            byte[] data = new byte[frame.Length - 7];
-            Array.Copy(frame, 7, data, 0, data.Length);
-            return data;
         }
 
         static void WriteProperties(BinaryWriter w, NetworkSessionProperties properties)
