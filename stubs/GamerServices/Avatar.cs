@@ -38,11 +38,6 @@ namespace Microsoft.Xna.Framework.GamerServices
             get { return description.Length > 0 && description[0] == (byte)AvatarBodyType.Male ? AvatarBodyType.Male : AvatarBodyType.Female; }
         }
 
-        public bool IsValid
-        {
-            get { return description.Length == Size; }
-        }
-
         public static AvatarDescription CreateRandom()
         {
             lock (random)
