@@ -71,6 +71,29 @@ namespace Tests
             ((IList<SignedInGamer>)typeof(SignedInGamerCollection).BaseType.GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gamer.SignedInGamers)).Clear();
         }
 
+        internal void SignIn(bool live)
+        {
+            SignOut();
+            Gamer.SignedInGamers.Add(new SignedInGamer(Microsoft.Xna.Framework.PlayerIndex.One, "Player1", live));
+        }
+
+        /// <summary>
+        /// Player1 signed in, a storage device, no screens.
+        /// </summary>
+        internal void Reset(bool live)
+        {
+            SignIn(live);
+            if (Game.StorageDeviceManager.Device == null)
+                Game.StorageDeviceManager.PromptForDevice();
+            Screens.ToList().ForEach(s => Game.ScreenManager.RemoveScreen(s));
+            Frames(2);
+        }
+
+        internal static string Message(GameScreen box)
+        {
+            return (string)typeof(MessageBoxScreen).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+        }
+
         public void Dispose()
         {
             Game.Dispose();

@@ -21,10 +21,7 @@ namespace Tests
         {
             // Signed in without Xbox LIVE (so no purchase privilege), a storage device, the main menu.
             g = fixture;
-            SignIn(false);
-            if (!g.Game.StorageDeviceSelected)
-                g.Game.StorageDeviceManager.PromptForDevice();
-            g.Screens.ToList().ForEach(s => g.Game.ScreenManager.RemoveScreen(s));
+            g.Reset(false);
             g.Game.ScreenManager.AddScreen(new MainMenuScreen());
             g.Frames(2);
         }
@@ -32,13 +29,6 @@ namespace Tests
         public void Dispose()
         {
             Guide.IsTrialMode = true;
-        }
-
-        void SignIn(bool live)
-        {
-            g.SignOut();
-            Gamer.SignedInGamers.Add(new SignedInGamer(PlayerIndex.One, "Player1", live));
-            g.Frames(1);
         }
 
         static object Field(GameScreen screen, string name)
@@ -56,11 +46,6 @@ namespace Tests
         void BackToMenu()
         {
             g.StepUntil(() => g.Screens.Last() is MainMenuScreen && g.Screens.Last().ScreenState == ScreenState.Active);
-        }
-
-        string Message()
-        {
-            return (string)Field(g.Top, "message");
         }
 
         /// <summary>
@@ -147,7 +132,7 @@ namespace Tests
             g.Press(Keys.Enter);
             g.StepUntil(() => (int)Field(pages, "screenCounter") == 2);
             g.Press(Keys.Y);
-            Assert.Equal("Gold Account Required !", Message());
+            Assert.Equal("Gold Account Required !", GameFixture.Message(g.Top));
             g.Press(Keys.Enter);
             Assert.Same(pages, g.Top);
             g.Press(Keys.Enter);
@@ -174,12 +159,13 @@ namespace Tests
             g.Game.ScreenManager.AddScreen(buy);
             g.Frames(1);
             g.Press(Keys.Y);
-            Assert.Equal("Gold Account Required !", Message());
+            Assert.Equal("Gold Account Required !", GameFixture.Message(g.Top));
             g.Press(Keys.Enter);
             Assert.Same(buy, g.Top);
 
             // With purchase privilege Y opens the marketplace, which buys nothing.
-            SignIn(true);
+            g.SignIn(true);
+            g.Frames(1);
             g.Press(Keys.Y);
             Assert.Same(buy, g.Top);
             Assert.True(g.Game.TrialMode);

@@ -35,12 +35,7 @@ namespace Tests
         {
             g.Game.NetworkSession?.Dispose();
             g.Game.NetworkSession = null;
-            g.SignOut();
-            Gamer.SignedInGamers.Add(new SignedInGamer(PlayerIndex.One, "Player1", live));
-            g.Screens.ToList().ForEach(s => g.Game.ScreenManager.RemoveScreen(s));
-            if (g.Game.StorageDeviceManager.Device == null)
-                g.Game.StorageDeviceManager.PromptForDevice();
-            g.Frames(2);
+            g.Reset(live);
             g.Game.ScreenManager.AddScreen(screen);
             g.Frames(2);
         }
@@ -65,11 +60,6 @@ namespace Tests
                     other.Update();
             }
             Assert.True(done());
-        }
-
-        static string Message(GameScreen box)
-        {
-            return (string)typeof(MessageBoxScreen).GetField("message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
         }
 
         // A client writes the command alone; the host writes the gamer id first and sends to all.
@@ -143,7 +133,7 @@ namespace Tests
         {
             Start(false, new OnlineQuickMatchMenuScreen(false, NetworkSessionType.SystemLink));
             g.Press(Keys.Enter); // 301, best of 1: nothing to join, so the game hosts
-            Assert.Equal("Searching opponent...", Message(g.Top));
+            Assert.Equal("Searching opponent...", GameFixture.Message(g.Top));
             Assert.True(g.Game.NetworkSession.IsHost);
 
             NetworkSessionProperties search = new NetworkSessionProperties();
@@ -189,7 +179,7 @@ namespace Tests
         {
             Start(true, new MultiPlayerMenuScreen());
             g.Press(Keys.Enter);
-            Assert.Equal("Not available in trial mode", Message(g.Top));
+            Assert.Equal("Not available in trial mode", GameFixture.Message(g.Top));
         }
 
         [Fact]
@@ -209,7 +199,7 @@ namespace Tests
             Assert.False(g.Game.NetworkSession.IsHost);
             RunUntil(() => other.AllGamers.Count == 2);
             other.StartGame();
-            RunUntil(() => g.Top is MessageBoxScreen && Message(g.Top).StartsWith("Current winning streak"));
+            RunUntil(() => g.Top is MessageBoxScreen && GameFixture.Message(g.Top).StartsWith("Current winning streak"));
             g.Press(Keys.Enter);
             DartsPlayer remote = (DartsPlayer)g.Game.NetworkSession.AllGamers[0].Tag;
             DartsPlayer me = (DartsPlayer)g.Game.NetworkSession.AllGamers[1].Tag;
@@ -221,7 +211,7 @@ namespace Tests
 
             other.Dispose();
             RunUntil(() => g.Top is MessageBoxScreen);
-            Assert.Equal("Opponent left the game...", Message(g.Top));
+            Assert.Equal("Opponent left the game...", GameFixture.Message(g.Top));
             Assert.Same(me, match.MatchWinner);
             Assert.True(me.SaveData.OnlineClassic301TrueSkill.Mean > before);
             Assert.True(remote.SaveData.OnlineClassic301TrueSkill.Mean < 25);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using melrolor;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -17,13 +16,8 @@ namespace Tests
 
         public SinglePlayerTests(GameFixture fixture)
         {
-            // Signed in, a storage device, no screens.
             g = fixture;
-            Guide.ShowSignIn(1, false);
-            if (!g.Game.StorageDeviceSelected)
-                g.Game.StorageDeviceManager.PromptForDevice();
-            g.Screens.ToList().ForEach(s => g.Game.ScreenManager.RemoveScreen(s));
-            g.Frames(2);
+            g.Reset(false);
         }
 
         /// <summary>
@@ -81,7 +75,7 @@ namespace Tests
         string Box()
         {
             g.StepUntil(() => g.Top is MessageBoxScreen);
-            return (string)typeof(MessageBoxScreen).GetField("message", Private).GetValue(g.Top);
+            return GameFixture.Message(g.Top);
         }
 
         [Theory]
