@@ -4,6 +4,8 @@ using System.Linq;
 using AvatarAnimationContent;
 using Highscores2;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Xunit;
@@ -81,6 +83,65 @@ namespace Tests
             Assert.Null(animation.bones[0]);
             Assert.Equal(Matrix.Identity, animation.bones[2].frames[0]);
             Assert.Equal(new Vector3(1, 0, 0), animation.bones[2].frames[1].Translation);
+        }
+
+        [Fact]
+        public void BindPoseRotatesInDegreesThenTranslatesAsListed()
+        {
+            string scene = Path.Combine(Directory.CreateTempSubdirectory().FullName, "scene.dae");
+            File.WriteAllText(scene, "<COLLADA><visual_scene><node name=\"Bip01_0\"><translate>1 2 3</translate>"
+                + "<rotate sid=\"rotateZ\">0 0 1 90</rotate></node></visual_scene></COLLADA>");
+            CAvatarBindPose bind = new CAvatarBindPose();
+            bind.loadBindPoseFile(scene);
+            Matrix expected = new Matrix(0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1, 0, 1, 2, 3, 1);
+            for (int i = 0; i < 16; i++)
+                Assert.Equal(Matrix.ToFloatArray(expected)[i], Matrix.ToFloatArray(bind.bind_pose[0])[i], 5);
+        }
+
+        [Fact]
+        public void AnimationReaderFollowsTheRootRotationWithThePitch()
+        {
+            // An XNB for DesktopGL: the reader list, no shared resources, then one frame of one bone.
+            MemoryStream xnb = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(xnb);
+            w.Write("XNBd".ToCharArray());
+            w.Write((byte)5);
+            w.Write((byte)0);
+            w.Write(0);
+            w.Write((byte)1);
+            w.Write("ColladaReader.AvatarAnimationReader, DartsArena");
+            w.Write(0);
+            w.Write((byte)0);
+            w.Write((byte)1);
+            w.Write(1);
+            w.Write(1);
+            w.Write(1);
+            foreach (float f in Matrix.ToFloatArray(Matrix.Identity))
+                w.Write(f);
+            for (int b = 1; b < ColladaReader.AvatarAnimationReader.BoneCount; b++)
+                w.Write(0);
+            w.Seek(6, SeekOrigin.Begin);
+            w.Write((int)xnb.Length);
+            GameServiceContainer services = new GameServiceContainer();
+            services.AddService(typeof(IGraphicsDeviceService), new NoDevice());
+            ColladaReader.AvatarColladaAnimation animation = new XnbContent(services, xnb.ToArray()).Load<ColladaReader.AvatarColladaAnimation>("anim");
+            Quaternion root = animation.Frames[0].rotation[0];
+            Assert.Equal(-0.70711f, root.X, 4);
+            Assert.Equal(0.70711f, root.W, 4);
+            Assert.Equal(1f, root.Length(), 4);
+        }
+
+        class NoDevice : IGraphicsDeviceService
+        {
+            public GraphicsDevice GraphicsDevice { get { return null; } }
+            public event EventHandler<EventArgs> DeviceCreated, DeviceDisposing, DeviceReset, DeviceResetting;
+        }
+
+        class XnbContent : ContentManager
+        {
+            byte[] xnb;
+            public XnbContent(IServiceProvider services, byte[] xnb) : base(services) { this.xnb = xnb; }
+            protected override Stream OpenStream(string assetName) { return new MemoryStream(xnb); }
         }
     }
 }

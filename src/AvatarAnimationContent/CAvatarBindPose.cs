@@ -86,15 +86,15 @@ namespace AvatarAnimationContent
                 string id = prev_atts.getString("sid", "");
 
                 string[] substrings = data.Split(' ');
-                // The fourth value is the angle; the first three form the axis and are ignored,
-                // because the sid picks the axis.
-                float angle = float.Parse(substrings[3], culture);
+                // The fourth value is the angle in degrees; the first three form the axis and are
+                // ignored, because the sid picks the axis.
+                float angle = MathHelper.ToRadians(float.Parse(substrings[3], culture));
 
-                // Each rotation and translation multiplies onto the right, so the file's order of
-                // transforms decides the result; an unknown sid is skipped.
-                if (id == "rotateZ") current_bone_matrix *= Matrix.CreateRotationZ(angle);
-                else if (id == "rotateY") current_bone_matrix *= Matrix.CreateRotationY(angle);
-                else if (id == "rotateX") current_bone_matrix *= Matrix.CreateRotationX(angle);
+                // Each rotation and translation multiplies onto the left, so the first transform
+                // listed is the outermost, as COLLADA composes them; an unknown sid is skipped.
+                if (id == "rotateZ") current_bone_matrix = Matrix.CreateRotationZ(angle) * current_bone_matrix;
+                else if (id == "rotateY") current_bone_matrix = Matrix.CreateRotationY(angle) * current_bone_matrix;
+                else if (id == "rotateX") current_bone_matrix = Matrix.CreateRotationX(angle) * current_bone_matrix;
             }
             else if (prev_elem == "translate")
             {
@@ -104,7 +104,7 @@ namespace AvatarAnimationContent
                 v.Y = float.Parse(substrings[1], culture);
                 v.Z = float.Parse(substrings[2], culture);
 
-                current_bone_matrix *= Matrix.CreateTranslation(v);
+                current_bone_matrix = Matrix.CreateTranslation(v) * current_bone_matrix;
             }
             else if (prev_elem == "matrix")
             {

@@ -47,10 +47,10 @@ namespace ColladaReader
                     }
                 }
 
-                // Adds a -90 degree pitch to the root bone's rotation in every frame.
+                // Follows the root bone's rotation with a -90 degree pitch in every frame.
                 for (int f = 0; f < frames[0].rotation.Length; f++)
                 {
-                    frames[0].rotation[f] += Quaternion.CreateFromYawPitchRoll(0, MathHelper.ToRadians(-90), 0);
+                    frames[0].rotation[f] = Quaternion.Concatenate(frames[0].rotation[f], Quaternion.CreateFromYawPitchRoll(0, MathHelper.ToRadians(-90), 0));
                 }
             }
             // frames.length is 71, which is assuming that they always have 71 bones 
