@@ -93,9 +93,10 @@ namespace Tests
                 + "<rotate sid=\"rotateZ\">0 0 1 90</rotate></node></visual_scene></COLLADA>");
             CAvatarBindPose bind = new CAvatarBindPose();
             bind.loadBindPoseFile(scene);
-            Matrix expected = new Matrix(0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1, 0, 1, 2, 3, 1);
+            float[] expected = Matrix.ToFloatArray(new Matrix(0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1, 0, 1, 2, 3, 1));
+            float[] read = Matrix.ToFloatArray(bind.bind_pose[0]);
             for (int i = 0; i < 16; i++)
-                Assert.Equal(Matrix.ToFloatArray(expected)[i], Matrix.ToFloatArray(bind.bind_pose[0])[i], 5);
+                Assert.Equal(expected[i], read[i], 5);
         }
 
         [Fact]
