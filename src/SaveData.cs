@@ -25,6 +25,17 @@ public class SaveData
                         OnlineClassic301TrueSkill = r;
                     }
                 }
+                else
+                {
+                    if (match.IsParty)
+                    {
+                        OfflineParty301TrueSkill = r;
+                    }
+                    else
+                    {
+                        OfflineClassic301TrueSkill = r;
+                    }
+                }
                 break;
 
             case DartsMatch.MatchTypeEnum.MatchType_501: if (match.IsOnline)
@@ -36,6 +47,17 @@ public class SaveData
                     else
                     {
                         OnlineClassic501TrueSkill = r;
+                    }
+                }
+                else
+                {
+                    if (match.IsParty)
+                    {
+                        OfflineParty501TrueSkill = r;
+                    }
+                    else
+                    {
+                        OfflineClassic501TrueSkill = r;
                     }
                 }
                 break;
@@ -50,6 +72,17 @@ public class SaveData
                         OnlineClassicR10TrueSkill = r;
                     }
                 }
+                else
+                {
+                    if (match.IsParty)
+                    {
+                        OfflinePartyR10TrueSkill = r;
+                    }
+                    else
+                    {
+                        OfflineClassicR10TrueSkill = r;
+                    }
+                }
                 break;
             case DartsMatch.MatchTypeEnum.MatchType_Around_The_Clock_15: if (match.IsOnline)
                 {
@@ -62,6 +95,17 @@ public class SaveData
                         OnlineClassicR15TrueSkill = r;
                     }
                 }
+                else
+                {
+                    if (match.IsParty)
+                    {
+                        OfflinePartyR15TrueSkill = r;
+                    }
+                    else
+                    {
+                        OfflineClassicR15TrueSkill = r;
+                    }
+                }
                 break;
             case DartsMatch.MatchTypeEnum.MatchType_Cricket: if (match.IsOnline)
                 {
@@ -72,6 +116,17 @@ public class SaveData
                     else
                     {
                         OnlineClassicCRITrueSkill = r;
+                    }
+                }
+                else
+                {
+                    if (match.IsParty)
+                    {
+                        OfflinePartyCRITrueSkill = r;
+                    }
+                    else
+                    {
+                        OfflineClassicCRITrueSkill = r;
                     }
                 }
                 break;

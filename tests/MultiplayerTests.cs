@@ -62,12 +62,13 @@ namespace Tests
             Assert.True(done());
         }
 
-        // A client writes the command alone; the host writes the gamer id first and sends to all.
-        void Send(string command, Action<PacketWriter> body)
+        // A client writes the command alone; the host writes the gamer id first (its own unless
+        // it passes on another gamer's data) and sends to all.
+        void Send(string command, Action<PacketWriter> body, byte? id = null)
         {
             LocalNetworkGamer me = other.LocalGamers[0];
             if (other.IsHost)
-                w.Write(me.Id);
+                w.Write(id ?? me.Id);
             w.Write(command);
             body(w);
             if (other.IsHost)
@@ -76,14 +77,14 @@ namespace Tests
                 me.SendData(w, SendDataOptions.InOrder, other.Host);
         }
 
-        void Ready(Rating rating)
+        void Ready(Rating rating, int onlineLadder = 4, int offlineLadder = 5, byte? id = null)
         {
-            Send("PLAYERAVATAR", p => { p.Write(8); p.Write(new byte[8]); });
+            Send("PLAYERAVATAR", p => { p.Write(8); p.Write(new byte[8]); }, id);
             Send("PLAYERREADY", p =>
             {
-                p.Write(true); p.Write(rating.Mean); p.Write(rating.StandardDeviation); p.Write(4); p.Write(5);
+                p.Write(true); p.Write(rating.Mean); p.Write(rating.StandardDeviation); p.Write(onlineLadder); p.Write(offlineLadder);
                 p.Write(1); new Highscores2.Highscore(DateTime.Now, "Remote", "0", 9, 0, "").writeHighscore(p);
-            });
+            }, id);
         }
 
         // What the host sent, read entry by entry as the client screens read it.
@@ -175,6 +176,17 @@ namespace Tests
         }
 
         [Fact]
+        public void HostingThatFailsIsShownInsteadOfTheSearch()
+        {
+            Start(false, new OnlineQuickMatchMenuScreen(false, NetworkSessionType.SystemLink));
+            g.SignOut(); // the profile goes as the press comes in
+            g.Press(Keys.Enter);
+            Assert.Equal("No gamer is signed in.", GameFixture.Message(g.Top));
+            Assert.Single(g.Screens.OfType<MessageBoxScreen>());
+            Assert.Null(g.Game.NetworkSession);
+        }
+
+        [Fact]
         public void XboxLiveIsNotInTrial()
         {
             Start(true, new MultiPlayerMenuScreen());
@@ -205,7 +217,11 @@ namespace Tests
             DartsPlayer me = (DartsPlayer)g.Game.NetworkSession.AllGamers[1].Tag;
             Ready(new Rating(25, 25.0 / 3));
             g.Press(Keys.Enter);
+            // The host passes every gamer's data on, this machine's own included.
+            int scores = me.tempHighscores.Count;
+            Ready(me.SaveData.OnlineClassic301TrueSkill, me.SaveData.MaxOnlineLadderMatchesWon, me.SaveData.MaxOfflineLadderMatchesWon, other.AllGamers.Single(x => !x.IsLocal).Id);
             RunUntil(() => g.Top is OnlineMatchGameplayScreen);
+            Assert.Equal(scores, me.tempHighscores.Count);
             DartsMatch match = ((OnlineMatchGameplayScreen)g.Top).DartsMatch;
             double before = me.SaveData.OnlineClassic301TrueSkill.Mean;
 

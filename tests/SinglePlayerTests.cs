@@ -48,7 +48,15 @@ namespace Tests
             Wait(p);
             if (aim.Length == 0)
                 aim = Aim(p);
-            int number = aim[0], multiplier = aim[1];
+            Hold(p, aim[0], aim[1]);
+            g.Press(Keys.Space);
+        }
+
+        /// <summary>
+        /// Puts the throw bars over the aimed ring, the Y bar still to be stopped.
+        /// </summary>
+        void Hold(DartsPlayer p, int number, int multiplier)
+        {
             Dartboard b = p.MatchLayout.Dartboard;
             double r = number == 25 ? (multiplier == 2 ? 0.0175 : 0.0525) : new[] { 0, 0.25, 0.68, 0.415 }[multiplier];
             double a = number == 25 ? 0 : b.determineAngle(number);
@@ -56,7 +64,6 @@ namespace Tests
             typeof(ThrowBars).GetField("throwBarXPos", Private).SetValue(p.ThrowBars, (r * Math.Cos(a) + 1) / 2 * 191 - 3);
             typeof(ThrowBars).GetField("throwBarYPos", Private).SetValue(p.ThrowBars, (r * Math.Sin(a) + 1) / 2 * 191 - 3);
             p.ThrowBars.ThrowBarsState = ThrowBars.ThrowBarsStateEnum.YBarMoving;
-            g.Press(Keys.Space);
         }
 
         /// <summary>
@@ -136,6 +143,42 @@ namespace Tests
             Throw(p, 25, 1);
             Assert.Equal(p.Name + " wins the leg", Box());
             Assert.Equal(1, p.Legs);
+        }
+
+        [Theory]
+        [InlineData(DartsMatch.MatchTypeEnum.MatchType_301)]
+        [InlineData(DartsMatch.MatchTypeEnum.MatchType_Around_The_Clock_15)]
+        [InlineData(DartsMatch.MatchTypeEnum.MatchType_Cricket)]
+        public void PartyMatchGoesToTheFirstOfTwoWinningDartsInOneFrame(DartsMatch.MatchTypeEnum type)
+        {
+            List<DartsPlayer> players = new List<DartsPlayer> {
+                DartsPlayerManager.Instance.getControllingDartsPlayer(DartsPlayer.PlayerTypeEnum.LocalPlayer, type),
+                DartsPlayerManager.Instance.getTempDartsPlayer(DartsPlayer.PlayerTypeEnum.SecondPlayer, type) };
+            DartsMatch m = DartsMatchManager.Instance.getDartsMatch(players, type, 1, false, true, false, false);
+            g.Game.ScreenManager.AddScreen(new OfflineMatchGameplayScreen(m));
+            m.startMatch();
+            players.ForEach(Wait);
+            foreach (DartsPlayer p in players)
+            {
+                // One dart from the match: 40 left, the bull next, or the bull the last one open.
+                if (p is X01DartsPlayer x)
+                    x.Score = 40;
+                if (p is ATCDartsPlayer a)
+                    a.lastHit = 20;
+                if (p is CricketDartsPlayer c)
+                    foreach (int n in Enumerable.Range(15, 6).Append(25))
+                        c.setHits(n, n == 25 ? 2 : 3);
+                Hold(p, p is X01DartsPlayer ? 20 : 25, p is X01DartsPlayer ? 2 : 1);
+            }
+            // Both players stop their bars in the same frame: Space, and the second pad's A.
+            InputState both = new InputState();
+            both.CurrentKeyboardState = new KeyboardState(Keys.Space);
+            both.CurrentGamePadState2 = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(Buttons.A), new GamePadDPad());
+            g.Top.HandleInput(both);
+            Assert.Equal(players[0].Name + " wins the match", Box());
+            Assert.Same(players[0], m.MatchWinner);
+            Assert.Equal(0, players[1].Legs);
+            Assert.Single(g.Screens.OfType<MessageBoxScreen>());
         }
 
         [Fact]

@@ -72,6 +72,8 @@ namespace Tests
             p.SaveData.OnlineClassic501TrueSkill = new Rating(31.5, 4.25);
             p.SaveData.MaxOfflineLadderMatchesWon = 7;
             p.SaveData.OfflineLadderMatchesWon = 3;
+            DartsMatch offline = DartsMatchManager.Instance.getDartsMatch(new System.Collections.Generic.List<DartsPlayer> { p }, DartsMatch.MatchTypeEnum.MatchType_501, 3, false, true, false, false);
+            p.SaveData.setRatingByDartsMatch(offline, new Rating(12.5, 2));
             manager.writePlayerToStorage(p);
 
             DartsPlayer q = manager.getDartsPlayer(DartsPlayer.PlayerTypeEnum.LocalPlayer, DartsMatch.MatchTypeEnum.MatchType_Cricket, "Saver");
@@ -79,6 +81,7 @@ namespace Tests
             Assert.Equal(4.25, q.SaveData.OnlineClassic501TrueSkill.StandardDeviation);
             Assert.Equal(7, q.SaveData.MaxOfflineLadderMatchesWon);
             Assert.Equal(3, q.SaveData.OfflineLadderMatchesWon);
+            Assert.Equal(12.5, q.SaveData.getRatingByDartsMatch(offline).Mean);
         }
     }
 }

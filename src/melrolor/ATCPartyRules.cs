@@ -48,7 +48,7 @@ namespace melrolor
                     // wait for current player to complete and read in his input.
                     foreach (ATCDartsPlayer player in DartsMatch.MatchLayout.PlayerList)
                     {
-                        if (player.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
+                        if (DartsMatch.GameState == DartsMatch.GameStateEnum.Busy && player.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
                         {
                             MatchRules.ThrowResult res = addThrow(player);
                             player.endThrow();

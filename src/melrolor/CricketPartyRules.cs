@@ -55,7 +55,7 @@ namespace melrolor
                     {
                         // waiting for player input
                         // player has reset the dart to end his throw
-                        if (player.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
+                        if (this.DartsMatch.GameState == DartsMatch.GameStateEnum.Busy && player.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
                         {
 
                             // add throw

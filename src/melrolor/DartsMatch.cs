@@ -175,8 +175,7 @@ namespace melrolor
         {
             get
             {
-                // This uses the ranked flag, not isArenaMode.
-                if (IsRanked)
+                if (isArenaMode)
                     return "Arena Mode";
                 else
                     return "Quick Match";

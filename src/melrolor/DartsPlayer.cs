@@ -230,7 +230,7 @@ namespace melrolor {
             // The turn timer and throwing only advance while the match is Busy; the avatar below
             // updates in every state. MatchLayout must be set before the first Update.
             if(MatchLayout.DartsMatch.GameState==DartsMatch.GameStateEnum.Busy){
-                timer -= gameTime.ElapsedGameTime.Milliseconds;
+                timer -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 if(timer <= 0){
                     timer = 0;
                     TimeOut = true;

@@ -349,9 +349,8 @@ namespace melrolor
                 this.Scoreboard.Update(gameTime);
             }
 
-            // The delayed call-out plays on the first frame the timer is below zero; a timer that
-            // lands on exactly 0 stays pending.
-            if (delayTimer < 0 && doDelayScore)
+            // The delayed call-out plays on the first frame the timer is at or below zero.
+            if (delayTimer <= 0 && doDelayScore)
             {
                 doDelayScore = false;
                 playScoreSound(delayScore);

@@ -179,9 +179,7 @@ namespace melrolor
                         }
                         break;
                     case ScreenStateEnum.ScrollDown:
-                        // Only the milliseconds part of the frame time is subtracted, so a frame
-                        // of 1.2 s takes 200 ms off rather than 1200.
-                        timer2 -= gameTime.ElapsedGameTime.Milliseconds;
+                        timer2 -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                         // Strictly below zero: at 60 frames of about 16 ms, 2000 ms ends after 126
                         // frames.
                         if (timer2 < 0)

@@ -107,7 +107,7 @@ namespace melrolor
                 {
                     packetWriter.Write("DART");
                     dart.writeDart(packetWriter);
-                    gamer.SendData(packetWriter, SendDataOptions.InOrder, DartsArena.Global.NetworkSession.Host);
+                    gamer.SendData(packetWriter, SendDataOptions.ReliableInOrder, DartsArena.Global.NetworkSession.Host);
                 }
             }
         }

@@ -62,7 +62,8 @@ namespace melrolor
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,
                                bool coveredByOtherScreen)
         {
-            UpdateNetworkSession();
+            if (DartsArena.Global.NetworkSession != null)
+                UpdateNetworkSession();
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
         }
 
@@ -118,7 +119,7 @@ namespace melrolor
 
                 if (packetWriter.Length > 0)
                 {
-                    gamer.SendData(packetWriter, SendDataOptions.InOrder, DartsArena.Global.NetworkSession.Host);
+                    gamer.SendData(packetWriter, SendDataOptions.ReliableInOrder, DartsArena.Global.NetworkSession.Host);
                 }
             }
         }
@@ -268,7 +269,8 @@ namespace melrolor
                             {
                                 h = new Highscores2.Highscore();
                                 h.readHighscore(packetReader);
-                                player.tempHighscores.Add(h);
+                                // The host echoes this machine's own gamers too; their scores are here already.
+                                if (!g.IsLocal) player.tempHighscores.Add(h);
                                 Debug.WriteLine("read highscores " + player.Name);
                             }
                         }

@@ -294,7 +294,9 @@ namespace melrolor
             catch (Exception e)
             {
                 errorMessage = e.Message;
-
+                // The searching or waiting box gives way to the exception message.
+                this.ScreenManager.RemoveScreen(messageBox);
+                this.ScreenManager.AddScreen(new MessageBoxScreen(errorMessage, true));
             }
         }
 

@@ -234,7 +234,7 @@ namespace melrolor
             }
 
             // The four difficulty choices map to 30, 50, 70 and 90.
-            switch (selectedHorizontalEntry[indexDifficulty])
+            switch (showDifficulty ? selectedHorizontalEntry[indexDifficulty] : 0)
             {
                 case 1:
                     int_difficulty = 30;
@@ -276,7 +276,7 @@ namespace melrolor
             }
 
             // Best-of choices map to their shown counts 1, 3 and 5. "Any" maps to 0.
-            switch (selectedHorizontalEntry[indexBestOf])
+            switch (showBestOf ? selectedHorizontalEntry[indexBestOf] : 0)
             {
                 case 1:
                     int_bestof = 1;

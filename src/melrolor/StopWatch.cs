@@ -25,7 +25,7 @@ namespace melrolor
         /// <summary>
         /// Milliseconds left. It counts down only while the player is waiting for input.
         /// </summary>
-        public long totalTime = 99999;
+        public double totalTime = 99999;
         
         #region +constructor
 
@@ -59,9 +59,8 @@ namespace melrolor
 
             if (dartsPlayer.PlayerState == DartsPlayer.PlayerStateEnum.WaitingForInput)
             {
-                // TimeSpan.Milliseconds is only the 0-999 part of the frame time, so a frame of
-                // 1.2 s subtracts 200.
-                totalTime -= gameTime.ElapsedGameTime.Milliseconds;
+                // The whole frame time, fractions of a millisecond included.
+                totalTime -= gameTime.ElapsedGameTime.TotalMilliseconds;
 
                 // Clamped so the display never shows a negative time.
                 if (totalTime < 0)
@@ -89,8 +88,8 @@ namespace melrolor
             // argument.
             batch.Begin();
 
-            // Integer division shows hundredths of a second: 99999 ms draws as 9999.
-            batch.DrawString(bigFont, "" + (totalTime / 10), new Vector2(Location.X, Location.Y + 150), Color.White);
+            // Whole hundredths of a second: 99999 ms draws as 9999.
+            batch.DrawString(bigFont, "" + (long)(totalTime / 10), new Vector2(Location.X, Location.Y + 150), Color.White);
 
 
             batch.End();

@@ -90,7 +90,7 @@ namespace melrolor
                     // later pass.
                     foreach (X01DartsPlayer p in DartsMatch.MatchLayout.PlayerList)
                     {
-                        if (p.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
+                        if (DartsMatch.GameState == DartsMatch.GameStateEnum.Busy && p.PlayerState == DartsPlayer.PlayerStateEnum.ThrowCompleted)
                         {
                             //Add the throw to player, check for bust, turn/leg/match won.
                             MatchRules.ThrowResult result = addThrow(p);

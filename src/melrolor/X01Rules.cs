@@ -29,7 +29,7 @@ namespace melrolor
           if (matchWon)
           {
              ((X01Layout)DartsMatch.MatchLayout).playSound("applause");
-             ((X01Layout)DartsMatch.MatchLayout).playSound("player" + (getActivePlayerIndex() + 1) + "wins");
+             ((X01Layout)DartsMatch.MatchLayout).playSound("player" + (player.MatchIndex + 1) + "wins");
              if (player.avatar != null)
              {
                 switch (DartsArena.Global.Rnd.Next(0,3))
@@ -49,7 +49,7 @@ namespace melrolor
           else if (legWon)
           {
               ((X01Layout)DartsMatch.MatchLayout).playSound("applause");
-              ((X01Layout)DartsMatch.MatchLayout).playSound("player" + (getActivePlayerIndex() + 1) + "wins");
+              ((X01Layout)DartsMatch.MatchLayout).playSound("player" + (player.MatchIndex + 1) + "wins");
               if (player.avatar != null)
              {
                 switch (DartsArena.Global.Rnd.Next(0, 3))

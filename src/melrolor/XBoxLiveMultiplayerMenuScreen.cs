@@ -90,7 +90,6 @@ namespace melrolor
             NetworkSessionProperties searchProperties = new NetworkSessionProperties();
 
             // A zero option leaves its session property null, which Find treats as "any value".
-            // Any non-zero party is stored as 1.
             if (matchType == 0)
             {
                 searchProperties[0] = null;
@@ -113,7 +112,7 @@ namespace melrolor
             }
             else
             {
-                searchProperties[2] = 1;
+                searchProperties[2] = party;
             }
             searchProperties[3] = ranked ? 1 : 0;
 
@@ -182,10 +181,10 @@ namespace melrolor
 
                     // The host's actual settings replace our search values, so wildcard searches
                     // end up with concrete ones. Sessions created by CreateSession always have
-                    // properties 0 and 1 set.
+                    // properties 0, 1 and 2 set.
                     matchType = (int)currentProperties[0];
                     bestOf = (int)currentProperties[1];
-                    party = 1;
+                    party = (int)currentProperties[2];
                     // This compares a nullable int. A null property gives false, which means
                     // unranked.
                     ranked = currentProperties[3] == 1;
@@ -245,8 +244,10 @@ namespace melrolor
             }
             catch (Exception e)
             {
-                // Create failed. Remember the exception message.
+                // Create failed. The search box gives way to the exception message.
                 errorMessage = e.Message;
+                ScreenManager.RemoveScreen(messageBox);
+                ScreenManager.AddScreen(new MessageBoxScreen(errorMessage, true));
             }
 
         }

@@ -16,7 +16,8 @@ namespace Microsoft.Xna.Framework.Net
     public enum SendDataOptions
     {
         Reliable,
-        InOrder
+        InOrder,
+        ReliableInOrder
     }
 
     public enum NetworkSessionEndReason
