@@ -138,62 +138,62 @@ namespace melrolor
                 {
                     if (Global.LastMatch.IsParty)
                     {
-                        OnSelectEntry(45);
+                        OnSelectEntry(LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_301);
                     }
                     else
                     {
-                        OnSelectEntry(0);
+                        OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_301);
                     }
                 }
                 else if (Global.LastMatch.MatchType == DartsMatch.MatchTypeEnum.MatchType_501)
                 {
                     if (Global.LastMatch.IsParty)
                     {
-                        OnSelectEntry(46);
+                        OnSelectEntry(LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_501);
                     }
                     else
                     {
-                        OnSelectEntry(1);
+                        OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_501);
                     }
                 }
                 else if (Global.LastMatch.MatchType == DartsMatch.MatchTypeEnum.MatchType_Around_The_Clock_10)
                 {
                     if (Global.LastMatch.IsParty)
                     {
-                        OnSelectEntry(47);
+                        OnSelectEntry(LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_R10);
                     }
                     else
                     {
-                        OnSelectEntry(2);
+                        OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_R10);
                     }
                 }
                 else if (Global.LastMatch.MatchType == DartsMatch.MatchTypeEnum.MatchType_Around_The_Clock_15)
                 {
                     if (Global.LastMatch.IsParty)
                     {
-                        OnSelectEntry(48);
+                        OnSelectEntry(LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_R15);
                     }
                     else
                     {
-                        OnSelectEntry(3);
+                        OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_R15);
                     }
                 }
                 else if (Global.LastMatch.MatchType == DartsMatch.MatchTypeEnum.MatchType_Cricket)
                 {
                     if (Global.LastMatch.IsParty)
                     {
-                        OnSelectEntry(49);
+                        OnSelectEntry(LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_CRI);
                     }
                     else
                     {
-                        OnSelectEntry(4);
+                        OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_CRI);
                     }
                 }
                 
             }
             else
             {
-                OnSelectEntry(0);
+                OnSelectEntry(LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_301);
             }
             
 
@@ -349,40 +349,40 @@ namespace melrolor
             // Indices with no case keep the previous title.
             switch (selectedVerticalEntry)
             {
-                case 5:
+                case LeaderboardManager.OFFLINE_ARENAMODE:
                     menuTitle = "OFFLINE ARENAMODE HIGHEST WINNING STREAK";
                     break;
-                case 6:
+                case LeaderboardManager.ONLINE_ARENAMODE:
                     menuTitle = "ONLINE ARENAMODE HIGHEST WINNING STREAK";
                     break;
-                case 0:
+                case LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_301:
                     menuTitle = "CLASSIC 301 ONLINE SKILL";
                     break;
-                case 45:
+                case LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_301:
                     menuTitle = "PARTY 301 ONLINE SKILL";
                     break;
-                case 1:
+                case LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_501:
                     menuTitle = "CLASSIC 501 ONLINE SKILL";
                     break;
-                case 46:
+                case LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_501:
                     menuTitle = "PARTY 501 ONLINE SKILL";
                     break;
-                case 4:
+                case LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_CRI:
                     menuTitle = "CLASSIC CRICKET ONLINE SKILL";
                     break;
-                case 49:
+                case LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_CRI:
                     menuTitle = "PARTY CRICKET ONLINE SKILL";
                     break;
-                case 2:
+                case LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_R10:
                     menuTitle = "CLASSIC ROUND THE CLOCK 10 ONLINE SKILL";
                     break;
-                case 47:
+                case LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_R10:
                     menuTitle = "PARTY ROUND THE CLOCK 10 ONLINE SKILL";
                     break;
-                case 3:
+                case LeaderboardManager.ONLINE_CLASSIC_QUICKMATCHMODE_R15:
                     menuTitle = "CLASSIC ROUND THE CLOCK 15 ONLINE SKILL";
                     break;
-                case 48:
+                case LeaderboardManager.ONLINE_PARTY_QUICKMATCHMODE_R15:
                     menuTitle = "PARTY ROUND THE CLOCK 15 ONLINE SKILL";
                     break;
                
@@ -409,7 +409,7 @@ namespace melrolor
             ScreenManager.SpriteBatch.Begin();
 
 
-            Vector2 origin = new Vector2(0, (float)(ScreenManager.Font.LineSpacing / 2));
+            Vector2 origin = new Vector2(0, ScreenManager.Font.LineSpacing / 2);
             if (dartsArenaTexture != null)
             {
                 // The logo's horizontal position comes from position.Y, so it slides sideways
