@@ -15,7 +15,7 @@ namespace melrolor
         SpriteFont bigFont;
         SpriteFont controllerFont;
         Texture2D flashTexture;
-        int tcounter = 0;
+        int brightness = 0;
         bool fadeIn = true;
 
         public BuyNowScreen()
@@ -39,11 +39,11 @@ namespace melrolor
             {
                 // Adds 2 per update, so it reaches 255 after 128 updates, about 2 s at 60 updates
                 // per second.
-                tcounter = tcounter + 2;
+                brightness = brightness + 2;
 
-                if (tcounter >= 255)
+                if (brightness >= 255)
                 {
-                    tcounter = 255;
+                    brightness = 255;
                     fadeIn = false;
                 }
             }
@@ -90,9 +90,9 @@ namespace melrolor
             ScreenManager.SpriteBatch.Draw(flashTexture, new Vector2(0, 0), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
 
             ScreenManager.SpriteBatch.End();
-            // 255 - tcounter is fully black at the start and fades to 0 once the fade-in
+            // 255 - brightness is fully black at the start and fades to 0 once the fade-in
             // completes.
-            ScreenManager.FadeBackBufferToBlack(255 - tcounter);
+            ScreenManager.FadeBackBufferToBlack(255 - brightness);
         }
 
 

@@ -18,7 +18,7 @@ namespace melrolor
         /// Brightness runs from 0 to 255. Draw fades to black by 255 minus this value, so 0 is
         /// fully black.
         /// </summary>
-        int tcounter = 0;
+        int brightness = 0;
         bool fadeIn = true;
         bool fadeOut = false;
         
@@ -42,10 +42,10 @@ namespace melrolor
             if (fadeIn)
             {
                 // One step per update, so fade-in and fade-out each take 255 updates.
-                tcounter++;
-                if (tcounter >= 255)
+                brightness++;
+                if (brightness >= 255)
                 {
-                    tcounter = 255;
+                    brightness = 255;
                     fadeOut = true;
                     fadeIn = false;
 
@@ -56,10 +56,10 @@ namespace melrolor
 
             if (fadeOut)
             {
-                tcounter--;
-                if (tcounter <= 0)
+                brightness--;
+                if (brightness <= 0)
                 {
-                    tcounter = 0;
+                    brightness = 0;
                     ExitScreen();
                     ScreenManager.AddScreen(new BackgroundScreen("Textures/wallpaper5"));
                     ScreenManager.AddScreen(new ControllerSelectScreen());
@@ -99,7 +99,7 @@ namespace melrolor
 
             ScreenManager.SpriteBatch.End();
             // The fade is drawn after End so it covers the splash texture.
-            ScreenManager.FadeBackBufferToBlack(255 - tcounter);
+            ScreenManager.FadeBackBufferToBlack(255 - brightness);
         }
     }
 }

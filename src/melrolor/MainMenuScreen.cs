@@ -250,11 +250,7 @@ namespace melrolor
         /// Shows the "are you sure you want to exit" message box.
         protected override void OnCancel()
         {
-            string message;
-            message = "Exit Darts Arena ?";
-
-
-            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen(message, true, true);
+            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen("Exit Darts Arena ?", true, true);
 
             confirmExitMessageBox.Accepted += ExitMessageBoxAccepted;
             confirmExitMessageBox.Cancelled += ExitMessageBoxCancelled;

@@ -42,7 +42,7 @@ namespace melrolor
         /// and End does nothing, so startMatch runs only once.
         /// </summary>
         ScreenStateEnum screenState = ScreenStateEnum.Init;
-        int timer2 = 2000;
+        int startCountdown = 2000;
         /// <summary>
         /// Shared vertical position for both avatars; both avatar blocks in Draw read it.
         /// </summary>
@@ -142,8 +142,7 @@ namespace melrolor
                         }
                         if (match.IsArenaMode)
                         {
-                            MessageBoxScreen confirmQuitMessageBox = new MessageBoxScreen(description, true, false);
-                            this.ScreenManager.AddScreen(confirmQuitMessageBox);
+                            this.ScreenManager.AddScreen(new MessageBoxScreen(description, true, false));
                         }
                         // Init lasts one frame, so the streak box is added only once.
                         screenState = ScreenStateEnum.Start;
@@ -164,7 +163,7 @@ namespace melrolor
                         {
                             screenState = ScreenStateEnum.ScrollDown;
                             // 2000 ms of delay before startMatch.
-                            timer2 = 2000;
+                            startCountdown = 2000;
                             foreach (DartsPlayer player in match.MatchLayout.PlayerList)
                             {
                                 if (player.PlayerType == DartsPlayer.PlayerTypeEnum.RemoteNetworkPlayer)
@@ -179,10 +178,10 @@ namespace melrolor
                         }
                         break;
                     case ScreenStateEnum.ScrollDown:
-                        timer2 -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
+                        startCountdown -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                         // Strictly below zero: at 60 frames of about 16 ms, 2000 ms ends after 126
                         // frames.
-                        if (timer2 < 0)
+                        if (startCountdown < 0)
                         {
                             screenState = ScreenStateEnum.End;
                             startMatch(match);
@@ -209,7 +208,7 @@ namespace melrolor
             // Counts the players drawn; only the first two have a position (left and right), and
             // any further player is skipped.
             int p = 0;
-            int Optiony = 570;
+            int nameRowY = 570;
 
             this.ScreenManager.SpriteBatch.Begin();
 
@@ -228,8 +227,8 @@ namespace melrolor
                 {
 
                     this.ScreenManager.SpriteBatch.Begin();
-                    this.ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(100, Optiony - 10, 500, 60), null, new Color(Color.Black, 64), 0f, Vector2.Zero, SpriteEffects.None, .5f);
-                    this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, player.Name, new Vector2(360 - (int)(smallFont.MeasureString(player.Name).X / 2), Optiony), false);
+                    this.ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(100, nameRowY - 10, 500, 60), null, new Color(Color.Black, 64), 0f, Vector2.Zero, SpriteEffects.None, .5f);
+                    this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, player.Name, new Vector2(360 - (int)(smallFont.MeasureString(player.Name).X / 2), nameRowY), false);
                     this.ScreenManager.SpriteBatch.End();
 
                     // A 3D avatar is preferred to the gamer picture; mirrored position and
@@ -253,7 +252,7 @@ namespace melrolor
                     {
                         // The alpha swings 128±64, between 64 and 192, about one cycle every 628
                         // ms, so the label pulses.
-                        this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "READY", new Vector2(360 - (int)(smallFont.MeasureString("READY").X / 2), Optiony - 200), false,new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
+                        this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "READY", new Vector2(360 - (int)(smallFont.MeasureString("READY").X / 2), nameRowY - 200), false,new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
                     }
                     else
                     {
@@ -261,8 +260,8 @@ namespace melrolor
                         {
                             // The controller font glyph is drawn at half scale before the indented
                             // text, which leaves room for it.
-                            this.ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(235, Optiony - 222), new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
-                            this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "     Start Match", new Vector2(360 - (int)(smallFont.MeasureString("     Start Match").X / 2), Optiony - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
+                            this.ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(235, nameRowY - 222), new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
+                            this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "     Start Match", new Vector2(360 - (int)(smallFont.MeasureString("     Start Match").X / 2), nameRowY - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
                         }
                     }
                     this.ScreenManager.SpriteBatch.End();
@@ -270,8 +269,8 @@ namespace melrolor
                 if (p == 1)
                 {
                     this.ScreenManager.SpriteBatch.Begin();
-                    this.ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(680, Optiony - 10, 500, 60), null, new Color(Color.Black, 64), 0f, Vector2.Zero, SpriteEffects.None, .5f);
-                    this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, player.Name, new Vector2(920 - (int)(smallFont.MeasureString(player.Name).X / 2), Optiony), false);
+                    this.ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(680, nameRowY - 10, 500, 60), null, new Color(Color.Black, 64), 0f, Vector2.Zero, SpriteEffects.None, .5f);
+                    this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, player.Name, new Vector2(920 - (int)(smallFont.MeasureString(player.Name).X / 2), nameRowY), false);
                     this.ScreenManager.SpriteBatch.End();
 
 
@@ -292,7 +291,7 @@ namespace melrolor
                     this.ScreenManager.SpriteBatch.Begin();
                     if (player.PlayerReady == true)
                     {
-                        this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "READY", new Vector2(920 - (int)(smallFont.MeasureString("READY").X / 2), Optiony - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
+                        this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "READY", new Vector2(920 - (int)(smallFont.MeasureString("READY").X / 2), nameRowY - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
                     }
                     else
                     {
@@ -300,8 +299,8 @@ namespace melrolor
                         // first slot does not.
                         if (player.PlayerType == DartsPlayer.PlayerTypeEnum.LocalPlayer || player.PlayerType == DartsPlayer.PlayerTypeEnum.LocalNetworkPlayer || player.PlayerType == DartsPlayer.PlayerTypeEnum.SecondPlayer)
                         {
-                            this.ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(795, Optiony - 222), new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
-                            this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "     Start Match", new Vector2(920 - (int)(smallFont.MeasureString("     Start Match").X / 2), Optiony - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
+                            this.ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(795, nameRowY - 222), new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))), 0f, Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
+                            this.drawShadowString(this.ScreenManager.SpriteBatch, smallFont, "     Start Match", new Vector2(920 - (int)(smallFont.MeasureString("     Start Match").X / 2), nameRowY - 200), false, new Color(Color.White, (byte)(128 + 64 * Math.Sin(gameTime.TotalGameTime.TotalMilliseconds / 100))));
                         }
                     }
                     this.ScreenManager.SpriteBatch.End();

@@ -215,8 +215,8 @@ namespace melrolor
                     else if ("PLAYERREADY".Equals(command))
                     {
                         bool ready = packetReader.ReadBoolean();
-                        double xPos = packetReader.ReadDouble();
-                        double yPos = packetReader.ReadDouble();
+                        double mean = packetReader.ReadDouble();
+                        double standardDeviation = packetReader.ReadDouble();
                     }
                 }
             }

@@ -229,13 +229,13 @@ namespace melrolor
                         {
                             Debug.WriteLine("read game state " + player.Name + " playeravatar");
 
-                            int i = packetReader.ReadInt32();
-                            if (i < 0 || i > packetReader.Length - packetReader.Position)
+                            int avatarLength = packetReader.ReadInt32();
+                            if (avatarLength < 0 || avatarLength > packetReader.Length - packetReader.Position)
                             {
                                 break;
                             }
 
-                            byte[] avatardata = packetReader.ReadBytes(i);
+                            byte[] avatardata = packetReader.ReadBytes(avatarLength);
                             if (player.avatar == null)
                             {
                                 player.avatar = new AvatarWrapper.Avatar(new AvatarDescription(avatardata));
@@ -253,9 +253,9 @@ namespace melrolor
                         else if ("PLAYERREADY".Equals(s))
                         {
                             bool playerready = packetReader.ReadBoolean();
-                            double r1 = packetReader.ReadDouble();
-                            double r2 = packetReader.ReadDouble();
-                            Rating r = new Rating(r1, r2);
+                            double mean = packetReader.ReadDouble();
+                            double standardDeviation = packetReader.ReadDouble();
+                            Rating r = new Rating(mean, standardDeviation);
                             player.PlayerReady = playerready;
                             Debug.WriteLine("read game state " + player.Name + " " + player.PlayerReady);
 
@@ -296,13 +296,13 @@ namespace melrolor
 
                     if ("PLAYERAVATAR".Equals(s))
                     {
-                        int i = packetReader.ReadInt32();
-                        if (i < 0 || i > packetReader.Length - packetReader.Position)
+                        int avatarLength = packetReader.ReadInt32();
+                        if (avatarLength < 0 || avatarLength > packetReader.Length - packetReader.Position)
                         {
                             continue;
                         }
 
-                        byte[] avatardata = packetReader.ReadBytes(i);
+                        byte[] avatardata = packetReader.ReadBytes(avatarLength);
                         if (player.avatar == null)
                         {
                             player.avatar = new AvatarWrapper.Avatar(new AvatarDescription(avatardata));
@@ -320,9 +320,9 @@ namespace melrolor
                     else if ("PLAYERREADY".Equals(s))
                     {
                         bool playerready = packetReader.ReadBoolean();
-                        double r1 = packetReader.ReadDouble();
-                        double r2 = packetReader.ReadDouble();
-                        Rating r = new Rating(r1, r2);
+                        double mean = packetReader.ReadDouble();
+                        double standardDeviation = packetReader.ReadDouble();
+                        Rating r = new Rating(mean, standardDeviation);
                         player.PlayerReady = playerready;
                         player.SaveData.setRatingByDartsMatch(match, r);
                         player.SaveData.MaxOnlineLadderMatchesWon = packetReader.ReadInt32();

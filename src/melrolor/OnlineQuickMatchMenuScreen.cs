@@ -229,11 +229,11 @@ namespace melrolor
         /// </summary>
         private void JoinSession()
         {
-            NetworkSessionProperties searchProperties = Global.NetworkSession.SessionProperties;
-            matchType = (int)searchProperties[0];
-            bestOf = (int)searchProperties[1];
-            party = (int)searchProperties[2];
-            ranked = (int)searchProperties[3];
+            NetworkSessionProperties sessionProperties = Global.NetworkSession.SessionProperties;
+            matchType = (int)sessionProperties[0];
+            bestOf = (int)sessionProperties[1];
+            party = (int)sessionProperties[2];
+            ranked = (int)sessionProperties[3];
             HookSessionEvents();
         }
         /// <summary>

@@ -14,7 +14,7 @@ namespace melrolor
         /// <summary>
         /// Only the signed-in states fill the menu. Empty leaves the entries untouched.
         /// </summary>
-        private enum SinglePlayerMenuState
+        private enum QuickMatchMenuState
         {
             Empty,
             SignedInLocal,
@@ -32,7 +32,7 @@ namespace melrolor
         private bool showBestOf = true;
         private bool isOnline = true;
 
-        private SinglePlayerMenuState state = SinglePlayerMenuState.Empty;
+        private QuickMatchMenuState state = QuickMatchMenuState.Empty;
 
         private Texture2D quickMatchTexture;
 
@@ -61,7 +61,7 @@ namespace melrolor
             this.isOnline = isOnline;
         }
 
-        private SinglePlayerMenuState State
+        private QuickMatchMenuState State
         {
             get
             {
@@ -81,8 +81,8 @@ namespace melrolor
 
                 switch (state)
                 {
-                    case SinglePlayerMenuState.SignedInLocal:
-                    case SinglePlayerMenuState.SignedInLive:
+                    case QuickMatchMenuState.SignedInLocal:
+                    case QuickMatchMenuState.SignedInLive:
                         {
                             MenuStartButton = "Start Match";
                             MenuCancelButton = "Back";
@@ -185,7 +185,7 @@ namespace melrolor
             {
                 // The state is refreshed only while the screen has focus, so the menu changes only
                 // when it is visible and active.
-                State = Global.SignedIntoLive ? SinglePlayerMenuState.SignedInLive : SinglePlayerMenuState.SignedInLocal;
+                State = Global.SignedIntoLive ? QuickMatchMenuState.SignedInLive : QuickMatchMenuState.SignedInLocal;
 
                 // The screen closes itself as soon as sign-in or the storage device is lost.
                 if (!Global.SignedIn || !Global.StorageDeviceSelected)
@@ -205,7 +205,7 @@ namespace melrolor
             // These are defaults used when a row's selection matches no case. For example, an
             // untouched selection of 0 keeps difficulty 1 and match type 0.
             int int_party = 1;
-            int int_rating = 1;
+            int int_ranked = 1;
             int int_matchtype = 0;
 
             int int_difficulty = 1;
@@ -218,19 +218,19 @@ namespace melrolor
                 switch (selectedHorizontalEntry[indexRanked])
                 {
                     case 1:
-                        int_rating = 1; //unranked
+                        int_ranked = 1; //unranked
                         break;
                     case 2:
-                        int_rating = 2; //ranked casual
+                        int_ranked = 2; //ranked casual
                         break;
                     case 3:
-                        int_rating = 3; //ranked random
+                        int_ranked = 3; //ranked random
                         break;
                 }
             }
             else
             {
-                int_rating = 1; //unranked
+                int_ranked = 1; //unranked
             }
 
             // The four difficulty choices map to 30, 50, 70 and 90.
@@ -294,8 +294,8 @@ namespace melrolor
             }
   
             // Arguments are passed by position. int_difficulty lands in the parameter named
-            // rating, and int_rating in the parameter named ranked.
-            StartMatch(int_matchtype, int_bestof, int_difficulty, int_party, int_rating);
+            // rating, and int_ranked in the parameter named ranked.
+            StartMatch(int_matchtype, int_bestof, int_difficulty, int_party, int_ranked);
         }
 
         protected abstract void StartMatch(int matchType, int bestOf, int rating, int party, int ranked);

@@ -209,7 +209,7 @@ namespace melrolor
         {
             try
             {
-                int maxGammers = 2;
+                int maxGamers = 2;
 
                 if (!searchProperties[0].HasValue)
                 {
@@ -235,7 +235,7 @@ namespace melrolor
                 DartsArena.Global.NetworkSession = NetworkSession.Create(
                                         t,
                                         1,
-                                        maxGammers,
+                                        maxGamers,
                                         0,
                                         searchProperties);
 
