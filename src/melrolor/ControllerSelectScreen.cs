@@ -19,7 +19,7 @@ namespace melrolor
         Texture2D dartsArenaTexture;
         Texture2D texture;
 
-        byte opacity1 = 0;
+        byte promptAlpha = 0;
         string text = "";
         int scrollX = 0;
         byte opacity = 128;
@@ -39,9 +39,9 @@ namespace melrolor
 
 
             // The title jingle plays once, when the screen's content is loaded.
-            SoundEffectInstance eh = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\dartsarenax01").CreateInstance();
-            eh.Volume = 0.8f;
-            eh.Play();
+            SoundEffectInstance jingle = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\dartsarenax01").CreateInstance();
+            jingle.Volume = 0.8f;
+            jingle.Play();
 
             text = "        501 R15 301 CRI R10 501 R15 301 CRI R10 501 R15 301 CRI R10           ";
             
@@ -102,8 +102,8 @@ namespace melrolor
             }
             // The prompt blinks: it is fully visible while the pulse is below 128 and hidden
             // otherwise.
-            if (opacity < 128) { opacity1 = 255; }
-            else { opacity1 = 0; }
+            if (opacity < 128) { promptAlpha = 255; }
+            else { promptAlpha = 0; }
 
         }
 
@@ -111,17 +111,17 @@ namespace melrolor
         public override void Draw(GameTime gameTime)
         {
             this.ScreenManager.SpriteBatch.Begin();
-            this.ScreenManager.SpriteBatch.DrawString(matchTypeBGFont, text, new Vector2(scrollX, 100), new Color(Color.White, (byte)92), 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
+            this.ScreenManager.SpriteBatch.DrawString(matchTypeBGFont, text, new Vector2(scrollX, 100), new Color(Color.White, 92), 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
             
             
             this.ScreenManager.SpriteBatch.Draw(dartsArenaTexture, new Vector2(200, 70), null, Color.White, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
 
-            if (opacity1 > 0)
+            if (promptAlpha > 0)
             {
-                this.ScreenManager.SpriteBatch.DrawString(controllerFont, "%", new Vector2(515, 350), new Color(Color.White, opacity1), 0.0f, Vector2.Zero, 0.75f, SpriteEffects.None, 1f);
+                this.ScreenManager.SpriteBatch.DrawString(controllerFont, "%", new Vector2(515, 350), new Color(Color.White, promptAlpha), 0.0f, Vector2.Zero, 0.75f, SpriteEffects.None, 1f);
                 // The gap in the text leaves room for the controller glyph drawn at x 515 just
                 // above.
-                drawShadowString(ScreenManager.SpriteBatch, bigFont, "Press      to continue", new Vector2(300, 400), false, new Color(Color.White, opacity1));
+                drawShadowString(ScreenManager.SpriteBatch, bigFont, "Press      to continue", new Vector2(300, 400), false, new Color(Color.White, promptAlpha));
             }
 
             this.ScreenManager.SpriteBatch.End();
@@ -144,7 +144,7 @@ namespace melrolor
             }
             else
             {
-                s.DrawString(font, text, position + new Vector2(2, 2), new Color(Color.Black, (byte)128), 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.9f);
+                s.DrawString(font, text, position + new Vector2(2, 2), new Color(Color.Black, 128), 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.9f);
                 s.DrawString(font, text, position, color, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0.88f);
             }
         }

@@ -24,7 +24,7 @@ namespace melrolor
         /// Brightness of the current page, 0 to 255; Draw fades the back buffer to black by 255
         /// minus this value.
         /// </summary>
-        int tcounter = 0;
+        int brightness = 0;
         bool otherScreenHasFocus;
         bool coveredByOtherScreen;
 
@@ -83,10 +83,10 @@ namespace melrolor
                 {
                     // Steps of 6 per update; it takes 43 updates to clamp at 255, ending the
                     // fade-in.
-                    tcounter += 6;
-                    if (tcounter >= 255)
+                    brightness += 6;
+                    if (brightness >= 255)
                     {
-                        tcounter = 255;
+                        brightness = 255;
                         fadeIn = false;
                     }
                 }
@@ -94,10 +94,10 @@ namespace melrolor
                 if (fadeOut)
                 {
                     // After a full fade-out, moves to the next page and starts fading it in.
-                    tcounter -= 6;
-                    if (tcounter <= 0)
+                    brightness -= 6;
+                    if (brightness <= 0)
                     {
-                        tcounter = 0;
+                        brightness = 0;
                         fadeOut = false;
                         fadeIn = true;
                         screenCounter++;
@@ -178,18 +178,18 @@ namespace melrolor
                 case 0:
                     ScreenManager.SpriteBatch.Draw(backgroundTexture, new Vector2(0, 0), null, Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     ScreenManager.SpriteBatch.Draw(dartsRulesTexture, new Vector2(0, 0), null,
-                        new Color(Color.White, (byte)212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                        new Color(Color.White, 212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     break;
                 case 1:
                     ScreenManager.SpriteBatch.Draw(background2Texture, new Vector2(0, 0), null, Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     ScreenManager.SpriteBatch.Draw(throwInstructionsTexture, new Vector2(0, 0),
-                            null, new Color(Color.White, (byte)212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                            null, new Color(Color.White, 212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     break;
                 case 2:
                     ScreenManager.SpriteBatch.Draw(background2Texture, new Vector2(0, 0), null, Color.White, 0,
                             Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     ScreenManager.SpriteBatch.Draw(buyNowInstructionsTexture, new Vector2(0, 0),
-                        null, new Color(Color.White, (byte)212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                        null, new Color(Color.White, 212), 0, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                     break;
                 default:
                     break;
@@ -199,7 +199,7 @@ namespace melrolor
             ScreenManager.SpriteBatch.End();
 
             // Make the screen fade up in brightness.
-            ScreenManager.FadeBackBufferToBlack(255 - tcounter);
+            ScreenManager.FadeBackBufferToBlack(255 - brightness);
         }
 
 

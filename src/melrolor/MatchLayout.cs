@@ -432,7 +432,7 @@ namespace melrolor
                     spriteBatch.Draw(blankTexture, new Rectangle((int)Dartboard.Position.X - (int)edge - ((int)smallFont.MeasureString(st).X) / 2,
                         (int)(345) - ((int)smallFont.MeasureString(st).Y) / 2, (int)smallFont.MeasureString(st).X + 30, (int)smallFont.MeasureString(st).Y + 30),
                         null,
-                        new Color(Color.Black, (byte)(128)),
+                        new Color(Color.Black, 128),
                         0f, Vector2.Zero, SpriteEffects.None, 0.89f);
 
                     drawShadowString(spriteBatch, smallFont, st, new Vector2((int)Dartboard.Position.X - smallFont.MeasureString(st).X / 2, 360 - smallFont.MeasureString(st).Y / 2), 

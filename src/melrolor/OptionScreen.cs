@@ -219,7 +219,7 @@ namespace melrolor
             int longestLine = 0;
             int thisLine = 0;
 
-            int lines = 0;
+            int boxHeight = 0;
 
             // Measures the widest row, summing each entry plus horizontalSpace. One gap is then
             // removed because n entries only have n-1 gaps between them.
@@ -245,8 +245,8 @@ namespace melrolor
             // 5*(30+10)+120 = 320, whatever the real row count.
             if (menuEntries.Count > 0)
             {
-                lines = (5 * ((int)smallFont.MeasureString(menuEntries[0][0]).Y + verticalSpace)) + 120;
-                menuPos = new Rectangle((int)viewportSize.X / 2 - thisLine / 2, (int)viewportSize.Y / 2 - lines / 2, thisLine, lines);
+                boxHeight = (5 * ((int)smallFont.MeasureString(menuEntries[0][0]).Y + verticalSpace)) + 120;
+                menuPos = new Rectangle((int)viewportSize.X / 2 - thisLine / 2, (int)viewportSize.Y / 2 - boxHeight / 2, thisLine, boxHeight);
             }
         }
 
@@ -266,10 +266,10 @@ namespace melrolor
             position.X = 220;
             // Translucent backing panel behind the whole menu. It moves with position.Y, so it
             // slides along with the transition.
-            ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(menuPos.X, menuPos.Y+(int)position.Y-270, menuPos.Width, menuPos.Height-40), new Color(Color.Black, (byte)30));
+            ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(menuPos.X, menuPos.Y+(int)position.Y-270, menuPos.Width, menuPos.Height-40), new Color(Color.Black, 30));
 
             // Darker 70-pixel strip at the top of the panel, drawn behind the title.
-            ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(menuPos.X, menuPos.Y + (int)position.Y-270, menuPos.Width, 70), new Color(Color.Black, (byte)60));
+            ScreenManager.SpriteBatch.Draw(blankTexture, new Rectangle(menuPos.X, menuPos.Y + (int)position.Y-270, menuPos.Width, 70), new Color(Color.Black, 60));
             if (menuTitle != null)
             {
                 drawShadowString(ScreenManager.SpriteBatch, smallFont, MenuTitle, new Vector2(menuPos.X, (position.Y - 100)) + new Vector2(menuPos.Width / 2 - (smallFont.MeasureString(MenuTitle).X / 2), 0), false, Color.White); 
@@ -323,14 +323,14 @@ namespace melrolor
 
             // The controller glyphs and button captions are placed just below the last row, at
             // fixed X positions.
-            int tempX = (int)position.Y;
-            ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(415, tempX), Color.White, 0,
+            int buttonRowY = (int)position.Y;
+            ScreenManager.SpriteBatch.DrawString(controllerFont, "'", new Vector2(415, buttonRowY), Color.White, 0,
                                                 Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
-            drawShadowString(ScreenManager.SpriteBatch, smallFont, menuStartButton, new Vector2(465, (tempX + 25)), false, Color.White); 
+            drawShadowString(ScreenManager.SpriteBatch, smallFont, menuStartButton, new Vector2(465, (buttonRowY + 25)), false, Color.White); 
 
-            ScreenManager.SpriteBatch.DrawString(controllerFont, ")", new Vector2(715, tempX), Color.White, 0,
+            ScreenManager.SpriteBatch.DrawString(controllerFont, ")", new Vector2(715, buttonRowY), Color.White, 0,
                                                 Vector2.Zero, 0.5f, SpriteEffects.None, 1f);
-            drawShadowString(ScreenManager.SpriteBatch, smallFont, menuCancelButton, new Vector2(765, (tempX + 25)), false, Color.White); 
+            drawShadowString(ScreenManager.SpriteBatch, smallFont, menuCancelButton, new Vector2(765, (buttonRowY + 25)), false, Color.White); 
 
 
             ScreenManager.SpriteBatch.End();
@@ -350,7 +350,7 @@ namespace melrolor
             {
                 s.DrawString(font, text,
                         new Vector2(position.X + 2 - ((int)font.MeasureString(text).X), position.Y + 2),
-                        new Color(Color.Black, (byte)128),
+                        new Color(Color.Black, 128),
                         0, Vector2.Zero, 1.0f, SpriteEffects.None, LAYER - 0.01f);
                 s.DrawString(font, text,
                         new Vector2(position.X - (int)font.MeasureString(text).X, position.Y),
@@ -361,7 +361,7 @@ namespace melrolor
             {
                 s.DrawString(font, text,
                         (position + new Vector2(2, 2)),
-                        new Color(Color.Black, (byte)128),
+                        new Color(Color.Black, 128),
                         0, Vector2.Zero, 1.0f, SpriteEffects.None, LAYER - 0.01f);
                 s.DrawString(font, text,
                         position,

@@ -44,12 +44,12 @@ namespace melrolor
         {
             if (alignRight)
             {
-                s.DrawString(font, text, new Vector2(position.X + 2 - (int)font.MeasureString(text).X, position.Y + 2), new Color(Color.Black, (byte)128), 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.01f);
+                s.DrawString(font, text, new Vector2(position.X + 2 - (int)font.MeasureString(text).X, position.Y + 2), new Color(Color.Black, 128), 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.01f);
                 s.DrawString(font, text, new Vector2(position.X - (int)font.MeasureString(text).X, position.Y), color, 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.02f);
             }
             else
             {
-                s.DrawString(font, text, position + new Vector2(2, 2), new Color(Color.Black, (byte)128), 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.01f);
+                s.DrawString(font, text, position + new Vector2(2, 2), new Color(Color.Black, 128), 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.01f);
                 s.DrawString(font, text, position, color, 0f, Vector2.Zero, 1f, SpriteEffects.None, Scoreboard.LAYER - 0.02f);
             }
         }

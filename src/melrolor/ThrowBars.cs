@@ -155,7 +155,7 @@ namespace melrolor
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(throwBarsTexture, DartsPlayer.Location, null, new Color(Color.White, (byte)242), 0f, Vector2.Zero,
+            spriteBatch.Draw(throwBarsTexture, DartsPlayer.Location, null, new Color(Color.White, 242), 0f, Vector2.Zero,
                 SpriteEffects.None, 0.81f);
 
 
@@ -174,10 +174,10 @@ namespace melrolor
             if (lastThrowBarXPos >= 0 && lastThrowBarYPos >= 0)
             {
                 Rectangle rhg = new Rectangle(horizontalX + (int)lastThrowBarXPos, horizontalY, stripeWidth, stripeHeight);
-                spriteBatch.Draw(blankTexture, rhg, null, new Color(DartsPlayer.PlayerColor, (byte)16), 0f, Vector2.Zero, SpriteEffects.None, LAYER);
+                spriteBatch.Draw(blankTexture, rhg, null, new Color(DartsPlayer.PlayerColor, 16), 0f, Vector2.Zero, SpriteEffects.None, LAYER);
 
                 Rectangle rvg = new Rectangle(verticalX, verticalY + (int)lastThrowBarYPos, stripeHeight, stripeWidth);
-                spriteBatch.Draw(blankTexture, rvg, null, new Color(DartsPlayer.PlayerColor, (byte)16), 0f, Vector2.Zero, SpriteEffects.None, LAYER);
+                spriteBatch.Draw(blankTexture, rvg, null, new Color(DartsPlayer.PlayerColor, 16), 0f, Vector2.Zero, SpriteEffects.None, LAYER);
             }
 
 

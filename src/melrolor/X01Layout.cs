@@ -91,7 +91,7 @@ namespace melrolor
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(backgroundTexture, Location, null, new Color(Color.White,(byte)(192)), 0f, Vector2.Zero, SpriteEffects.None, 1f);
+            spriteBatch.Draw(backgroundTexture, Location, null, new Color(Color.White,192), 0f, Vector2.Zero, SpriteEffects.None, 1f);
 
             // 1000 ms left gives 255, 500 ms gives 127. Only used below 1000 ms, so the byte cast
             // never exceeds 255; a negative timer is never drawn.
