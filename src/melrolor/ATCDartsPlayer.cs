@@ -39,32 +39,32 @@ namespace melrolor {
         }
 
         public override Dart determineAndroidThrow() {
-            Dart fThrow = GetDartAtIndex(currentTurn.ThrowCount);
-            fThrow.Multiplier = 1;
+            Dart aimedThrow = GetDartAtIndex(currentTurn.ThrowCount);
+            aimedThrow.Multiplier = 1;
             // 0 aims at 1, 1 to 19 at the next number, 20 at the bull. Above 20 the reused dart
             // keeps whatever Number it last held.
             if (lastHit != 0) {
                 if (lastHit < 20) {
-                    fThrow.Number = lastHit + 1;
+                    aimedThrow.Number = lastHit + 1;
                 } else {
                     if (lastHit == 20) {
-                        fThrow.Number = 25;
+                        aimedThrow.Number = 25;
                     }
                 }
             } else {
-                fThrow.Number = 1;
+                aimedThrow.Number = 1;
             }
 
-            Dart actualThrow = generateActualThrow(fThrow);
+            Dart actualThrow = generateActualThrow(aimedThrow);
 
             // The aimed dart is overwritten with what was actually hit. Position is then
             // recomputed by getAim, so the dart is shown at a random point inside the hit segment,
             // not at the exact miss point. lastHit is not updated here.
-            fThrow.Multiplier = actualThrow.Multiplier;
-            fThrow.Number = actualThrow.Number;
+            aimedThrow.Multiplier = actualThrow.Multiplier;
+            aimedThrow.Number = actualThrow.Number;
 
-            fThrow.Position = getAim(fThrow);
-            return fThrow;
+            aimedThrow.Position = getAim(aimedThrow);
+            return aimedThrow;
         }
 
 

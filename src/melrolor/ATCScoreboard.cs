@@ -91,15 +91,14 @@ namespace melrolor
             // The first row sits 48 pixels below the board top, and each later row is 52 pixels
             // lower.
             int currentPos = Location.Y+48;
-            int scorePos = 610;
-            ATCDartsPlayer activePlayer = null;
+            ATCDartsPlayer player = null;
 
             String playerName = null;
 
             foreach (DartsPlayer d in this.MatchLayout.PlayerList)
             {
                 // Every player in the layout must be an ATCDartsPlayer, or this cast throws.
-                activePlayer = (ATCDartsPlayer)d;
+                player = (ATCDartsPlayer)d;
                 playerName = d.Name;
                                
 
@@ -125,7 +124,7 @@ namespace melrolor
                 }
 
                 // Right-aligned, so 652 is the right edge of the target text.
-                drawShadowString(s, bigFont, getScorePresentation(activePlayer), new Vector2(Location.X + 652, currentPos + 4), true);
+                drawShadowString(s, bigFont, getScorePresentation(player), new Vector2(Location.X + 652, currentPos + 4), true);
 
                 if (d.isCurrentPlayer() && this.MatchLayout.DartsMatch.MatchRules.MatchRuleType == MatchRules.MatchRuleTypeEnum.Classic)
                 {
@@ -133,7 +132,6 @@ namespace melrolor
                 }
 
                 currentPos += 52;
-                scorePos += 30;
             }
 
         }

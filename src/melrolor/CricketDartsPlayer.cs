@@ -104,18 +104,18 @@ namespace melrolor
             {
                 for (int i = 20; i >= 15; i--)
                 {
-                    bool nobodyElseHasIt = false;
+                    bool anyOpponentOpen = false;
                     // Casts every match player to CricketDartsPlayer, so this runs only when all
                     // players are cricket players.
                     foreach (CricketDartsPlayer player in MatchLayout.PlayerList)
                     {
                         if (!Name.Equals(player.Name))
                         {
-                            nobodyElseHasIt = nobodyElseHasIt || player.isOpen(i);
+                            anyOpponentOpen = anyOpponentOpen || player.isOpen(i);
                         }
                     }
 
-                    if (nobodyElseHasIt)
+                    if (anyOpponentOpen)
                     {
                         result.Number = i;
                         result.Multiplier = 3;

@@ -60,7 +60,7 @@ namespace melrolor
                 if (player.avatar != null)
                 {
                     // Next(0, 3) returns 0, 1 or 2, one value per animation.
-                    switch (Global.Rnd.Next((int)0, (int)3))
+                    switch (Global.Rnd.Next(0, 3))
                     {
                         case (0):
                             player.avatar.StartAnimation(AvatarWrapper.AvatarGenderNeutralAnimationPreset.Celebrate, false);
@@ -81,7 +81,7 @@ namespace melrolor
                 ((CricketLayout)this.DartsMatch.MatchLayout).playSound("player" + (player.MatchIndex + 1) + "wins");
                 if (player.avatar != null)
                 {
-                    switch (Global.Rnd.Next((int)0, (int)3))
+                    switch (Global.Rnd.Next(0, 3))
                     {
                         case (0):
                             player.avatar.StartAnimation(AvatarWrapper.AvatarGenderNeutralAnimationPreset.Celebrate, false);
@@ -104,7 +104,7 @@ namespace melrolor
                     this.DartsMatch.MatchLayout.playThrowSound(player.CurrentTurn.getCurrentThrow());
                     if (player.avatar != null)
                     {
-                        switch (Global.Rnd.Next((int)0, (int)3))
+                        switch (Global.Rnd.Next(0, 3))
                         {
                             case (0):
                                 player.avatar.StartAnimation(AvatarWrapper.AvatarGenderNeutralAnimationPreset.Celebrate, false);
@@ -124,7 +124,7 @@ namespace melrolor
                     // A throw with no hit gets a negative animation and no throw sound.
                     if (player.avatar != null)
                     {
-                        switch (Global.Rnd.Next((int)0, (int)3))
+                        switch (Global.Rnd.Next(0, 3))
                         {
                             case (0):
                                 player.avatar.StartAnimation(AvatarWrapper.AvatarGenderNeutralAnimationPreset.Cry, false);
@@ -147,18 +147,18 @@ namespace melrolor
             DartsMatch.GameState = melrolor.DartsMatch.GameStateEnum.Busy;
             Turn t = p.CurrentTurn;
             Dart currentThrow = t.getCurrentThrow();
-            bool notHit = false;
+            bool anyOpponentOpen = false;
             CricketDartsPlayer player;
 
 
-            // notHit ends up true when any other player still has the thrown number open, which is
+            // anyOpponentOpen ends up true when any other player still has the thrown number open, which is
             // what allows extra marks to score.
             foreach (DartsPlayer dp in this.DartsMatch.MatchLayout.PlayerList)
             {
                 player = (CricketDartsPlayer)dp;
                 if (!p.Name.Equals(player.Name))
                 {
-                    notHit = notHit || player.isOpen(currentThrow.Number);
+                    anyOpponentOpen = anyOpponentOpen || player.isOpen(currentThrow.Number);
                 }
             }
 
@@ -173,7 +173,7 @@ namespace melrolor
                 // and 2 × 20 = 40 is scored if an opponent still has 20 open.
                 if (hits > 3)
                 {
-                    if (notHit)
+                    if (anyOpponentOpen)
                     {
                         p.setHits(currentThrow.Number, 3);
                         p.Score = p.Score + (hits - 3) * currentThrow.Number;

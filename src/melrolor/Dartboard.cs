@@ -75,7 +75,7 @@ namespace melrolor
         public double MissStart { get { return missStart; } }
         public double MissEnd { get { return missEnd; } }
 
-        public abstract Dart determineThrow(ThrowBars ThrowBars);
+        public abstract Dart determineThrow(ThrowBars throwBars);
         public abstract Dart determineThrow(Vector2 pos);
         public abstract double determineAngle(int number);
     }

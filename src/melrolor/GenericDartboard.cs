@@ -184,14 +184,14 @@ namespace melrolor
         /// <summary>
         /// Determine the throw by the position of the throw bars
         /// </summary>
-        /// <param name="ThrowBars"></param>
+        /// <param name="throwBars"></param>
         /// <returns></returns>
-        public override Dart determineThrow(ThrowBars ThrowBars)
+        public override Dart determineThrow(ThrowBars throwBars)
         {
             // ThrowPosition spans 0 to 1 across the board's square, and 0.5 hits the centre. With
             // X at 0.75 and a 310 radius, the dart lands 155 pixels right of centre.
-            double xPos = CenterX - MaxRadius + ThrowBars.ThrowPosition.X * (2 * MaxRadius);
-            double yPos = CenterY - MaxRadius + ThrowBars.ThrowPosition.Y * (2 * MaxRadius);
+            double xPos = CenterX - MaxRadius + throwBars.ThrowPosition.X * (2 * MaxRadius);
+            double yPos = CenterY - MaxRadius + throwBars.ThrowPosition.Y * (2 * MaxRadius);
 
             return determineThrow(new Vector2((float)xPos, (float)yPos));
         }

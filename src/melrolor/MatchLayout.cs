@@ -56,7 +56,7 @@ namespace melrolor
         private SoundEffect gameOn;
 
         private SoundEffect applause;
-        private SoundEffect grown;
+        private SoundEffect groan;
 
         private SpriteFont bigFont;
         private SpriteFont smallFont;
@@ -82,7 +82,7 @@ namespace melrolor
         /// Last countdown text shown; countdownText compares against it so each number's sound
         /// plays only once, on the frame the text changes.
         /// </summary>
-        private string c = "";
+        private string countdownLabel = "";
         private bool samplePlaying = false;
         private int nextTimer = 1500;
         private string nextTurnName;
@@ -151,7 +151,7 @@ namespace melrolor
             smallFont = DartsArena.Global.FxManager.getFont("Fonts/MatchTypeBGExtraSmall");
             go = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\go");
             applause = DartsArena.Global.FxManager.getSound("Audio\\Waves\\applause");
-            grown = DartsArena.Global.FxManager.getSound("Audio\\Waves\\crowd-groan");
+            groan = DartsArena.Global.FxManager.getSound("Audio\\Waves\\crowd-groan");
             player1Wins = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\Player 1 wins");
             player2Wins = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\Player 2 wins");
             gameOn = DartsArena.Global.FxManager.getSound("Audio\\Waves\\scores\\Game on");
@@ -181,7 +181,7 @@ namespace melrolor
                     applause.Play();
                     break;
                 case "groan":
-                    grown.Play();
+                    groan.Play();
                     break;
                 case "gameon":
                     gameOn.Play();
@@ -280,40 +280,40 @@ namespace melrolor
         /// </summary>
         private String countdownText()
         {
-            String h = c;
+            String h = countdownLabel;
             if (countdowntimer >= 6000 && countdowntimer <= 7000)
             {
                 if (!samplePlaying)
                 {
                     samplePlaying = true;
                 }
-                c = "3";
+                countdownLabel = "3";
             }
             else if (countdowntimer >= 5000 && countdowntimer <= 6000)
             {
-                c = "2";
+                countdownLabel = "2";
             }
             else if (countdowntimer >= 4000 && countdowntimer <= 5000)
             {
-                c = "1";
+                countdownLabel = "1";
             }
             else if (countdowntimer >= 3000 && countdowntimer <= 4000)
             {
-                c = "GO!";
+                countdownLabel = "GO!";
             }
 
              // Any other change, which here means switching to "GO!", plays "Game on".
-             if (!h.Equals(c))
+             if (!h.Equals(countdownLabel))
             {
-                if (c.Equals("3"))
+                if (countdownLabel.Equals("3"))
                 {
                     playScoreSound(3);
                 }
-                else if (c.Equals("2"))
+                else if (countdownLabel.Equals("2"))
                 {
                     playScoreSound(2);
                 }
-                else if (c.Equals("1"))
+                else if (countdownLabel.Equals("1"))
                 {
                     playScoreSound(1);
                 }
@@ -323,7 +323,7 @@ namespace melrolor
                 }
             }
 
-            return c;
+            return countdownLabel;
         }
 
         /// <summary>
@@ -368,7 +368,7 @@ namespace melrolor
                 if (countdowntimer < 3000)
                 {
                     countdowntimer = 8000;
-                    c = "";
+                    countdownLabel = "";
                     this.DartsMatch.GameState = DartsMatch.GameStateEnum.Busy;
                     if (!this.DartsMatch.IsParty)
                     {
@@ -429,8 +429,8 @@ namespace melrolor
                 if (nextTimer > 1000)
                 {
                     // background of the text
-                    spriteBatch.Draw(blankTexture, new Rectangle((int)Dartboard.Position.X - (int)edge - ((int)smallFont.MeasureString(st).X) / 2,
-                        (int)(345) - ((int)smallFont.MeasureString(st).Y) / 2, (int)smallFont.MeasureString(st).X + 30, (int)smallFont.MeasureString(st).Y + 30),
+                    spriteBatch.Draw(blankTexture, new Rectangle((int)Dartboard.Position.X - edge - ((int)smallFont.MeasureString(st).X) / 2,
+                        345 - ((int)smallFont.MeasureString(st).Y) / 2, (int)smallFont.MeasureString(st).X + 30, (int)smallFont.MeasureString(st).Y + 30),
                         null,
                         new Color(Color.Black, 128),
                         0f, Vector2.Zero, SpriteEffects.None, 0.89f);
@@ -441,8 +441,8 @@ namespace melrolor
                 else
                 {
                     // background of the text
-                    spriteBatch.Draw(blankTexture, new Rectangle((int)Dartboard.Position.X - (int)edge - ((int)smallFont.MeasureString(st).X) / 2,
-                        (int)(345) - ((int)smallFont.MeasureString(st).Y) / 2, (int)smallFont.MeasureString(st).X + 30, (int)smallFont.MeasureString(st).Y + 30),
+                    spriteBatch.Draw(blankTexture, new Rectangle((int)Dartboard.Position.X - edge - ((int)smallFont.MeasureString(st).X) / 2,
+                        345 - ((int)smallFont.MeasureString(st).Y) / 2, (int)smallFont.MeasureString(st).X + 30, (int)smallFont.MeasureString(st).Y + 30),
                         null,
                         new Color(Color.Black, (byte)(nextTimer/8)),
                         0f, Vector2.Zero, SpriteEffects.None, 0.89f);

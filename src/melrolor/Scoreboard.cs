@@ -16,14 +16,14 @@ namespace melrolor
 
         public MatchLayout MatchLayout;
 
-        public Scoreboard(MatchLayout dartsMatch)
+        public Scoreboard(MatchLayout matchLayout)
         {
-            this.MatchLayout = dartsMatch;
+            this.MatchLayout = matchLayout;
         }
 
-        public Scoreboard(MatchLayout dartsMatch, Rectangle location) : base(location)
+        public Scoreboard(MatchLayout matchLayout, Rectangle location) : base(location)
         {
-            this.MatchLayout = dartsMatch;
+            this.MatchLayout = matchLayout;
         }
 
         /// <summary>

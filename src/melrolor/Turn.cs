@@ -39,22 +39,22 @@ namespace melrolor
             get
             {
                 int score = 0;
-                foreach (Dart throw1 in throws) if (throw1.ThrowState == Dart.ThrowStateEnum.Completed) { score += throw1.Score; }
+                foreach (Dart dart in throws) if (dart.ThrowState == Dart.ThrowStateEnum.Completed) { score += dart.Score; }
                 return score;
             }
         }
         public void Update(GameTime gameTime)
         {
-            foreach (Dart throw1 in throws) throw1.Update(gameTime);
+            foreach (Dart dart in throws) dart.Update(gameTime);
         }
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            foreach (Dart throw1 in throws) throw1.Draw(gameTime, spriteBatch);
+            foreach (Dart dart in throws) dart.Draw(gameTime, spriteBatch);
         }
         public override String ToString()
         {
             StringBuilder sb = new StringBuilder();
-            foreach (Dart throw1 in throws) sb.Append(throw1.ToString() + " ");
+            foreach (Dart dart in throws) sb.Append(dart.ToString() + " ");
             // The result is padded to at least 9 characters so turn columns line up.
             return sb.ToString().Trim().PadLeft(9);
 
