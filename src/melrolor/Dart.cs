@@ -189,7 +189,7 @@ namespace melrolor
                     // Alpha fades linearly over scoreAnimationTime; at 250 ms it is 255 × (1 −
                     // 250/1000) = 191. It is computed before the time advances, so the time here
                     // never exceeds 1000 and the byte cast stays within 0 to 255.
-                    ScoreAlpha = (byte)(255 * (1 - (double)(currentScoreTime) / (double)(scoreAnimationTime)));
+                    ScoreAlpha = (byte)(255 * (1 - (double)(currentScoreTime) / scoreAnimationTime));
                 }
                 // Milliseconds is only the sub-second part of the frame time; at 60 fps each step
                 // adds 16.
@@ -212,7 +212,7 @@ namespace melrolor
             // Maps screen height into 0 to .03; for example, Y 360 on a 720-high display gives
             // .015. Darts lower on screen get a smaller depth, and each dart shares its depth with
             // its shadow.
-            return (float)Position.Y / DartsArena.Global.GraphicsDevice.DisplayMode.Height * .03f;
+            return Position.Y / DartsArena.Global.GraphicsDevice.DisplayMode.Height * .03f;
         }
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {

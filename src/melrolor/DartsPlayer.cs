@@ -22,8 +22,8 @@ namespace melrolor {
         public const int MAX_SKILL_RATING    = 100;
         public const int MIN_SKILL_RATING    = 0;
         /// <summary>
-        /// Only computeSimulatedThrowbarWait reads this, as milliseconds of extra random wait per
-        /// missing skill point; the 20 second turn time in startTurn is written out separately.
+        /// The turn time that startTurn sets; computeSimulatedThrowbarWait also reads it, as
+        /// milliseconds of extra random wait per missing skill point.
         /// </summary>
         public const int TURNTIME = 20;  /* subtracted in seconds */
         public const int TURNTHROWADDTIME = 10;  /* added in seconds */
@@ -158,7 +158,7 @@ namespace melrolor {
         public void startTurn() {
             // The fresh Turn must exist before startThrow, because the Update paths add throws to
             // currentTurn and read its ThrowCount.
-            timer = 20*1000; //tijd in milliseconden op te hoeven gooien, default is 20 seconden (tijdelijk)
+            timer = TURNTIME*1000; //tijd in milliseconden op te hoeven gooien, default is 20 seconden (tijdelijk)
             TimeOut = false;
             currentTurn = new Turn();
             startThrow();
@@ -263,7 +263,7 @@ namespace melrolor {
                             if (currentTurn.getCurrentThrow().ThrowState == Dart.ThrowStateEnum.Completed) {
                                 playerState = PlayerStateEnum.ThrowCompleted;
                                 //extra tijd toekennen
-                                timer += 10*1000; //tijd in milliseconden om te spelen wanneer een player gooit
+                                timer += TURNTHROWADDTIME*1000; //tijd in milliseconden om te spelen wanneer een player gooit
                                 }
                         }
                         break;
@@ -474,12 +474,12 @@ namespace melrolor {
 
 
         /// <summary>
-        /// Mis de fThrow met de modifier van de skill rating
+        /// Mis de aimedThrow met de modifier van de skill rating
         /// </summary>
-        /// <param name="fThrow"></param>
+        /// <param name="aimedThrow"></param>
         /// <returns></returns>
-        protected Dart generateActualThrow(Dart fThrow) {
-            Vector2 aim = getAim(fThrow);            
+        protected Dart generateActualThrow(Dart aimedThrow) {
+            Vector2 aim = getAim(aimedThrow);            
             double maxMissRadius = getMaxRadiusBasedOnRating();
 
             // random
@@ -492,8 +492,7 @@ namespace melrolor {
             double y = missRadius * Math.Sin(missAngle) + aim.Y;
             // The board turns the displaced point into number and multiplier, so a large miss can
             // land in a neighbouring segment or off the scoring area.
-            Dart missedThrow = MatchLayout.Dartboard.determineThrow(new Vector2((float)x, (float)y));
-            return missedThrow;
+            return MatchLayout.Dartboard.determineThrow(new Vector2((float)x, (float)y));
         }
 
         protected Vector2 getAim(Dart d) {

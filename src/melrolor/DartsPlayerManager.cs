@@ -54,8 +54,6 @@ namespace melrolor
         {
             if (!match.IsRanked) return;
 
-            TwoPlayerTrueSkillCalculator calculator = new TwoPlayerTrueSkillCalculator();
-
             DartsPlayer p1 = match.PlayerList[0];
             DartsPlayer p2 = match.PlayerList[1];
             

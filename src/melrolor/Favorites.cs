@@ -35,9 +35,8 @@ namespace melrolor
             Dart d = t.getThrow(pos - 1);
             if (d == null) return 0;
             d = Singles.Concat(Doubles).Concat(Triples).FirstOrDefault(f => f.Number == d.Number && f.Multiplier == d.Multiplier) ?? d;
-            int multiplier = d.Multiplier;
             int rank = -1;
-            switch (multiplier)
+            switch (d.Multiplier)
             {
                 case 1:
                     rank = Singles.IndexOf(d);

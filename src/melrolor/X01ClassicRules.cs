@@ -18,10 +18,8 @@ namespace melrolor
            
             base.startMatch();
 
-            DartsPlayer p;
-            foreach(DartsPlayer d in DartsMatch.MatchLayout.PlayerList)
+            foreach(DartsPlayer p in DartsMatch.MatchLayout.PlayerList)
             {
-                p= (DartsPlayer)d;
                 p.startMatch();                
             }
             // Players are reset for the match before the first leg begins, because startLeg resets
@@ -36,10 +34,8 @@ namespace melrolor
             // starts only after every player is reset.
             currentPlayerIndex = getLegStarter();
 
-            DartsPlayer p;
-            foreach (DartsPlayer d in DartsMatch.MatchLayout.PlayerList)
+            foreach (DartsPlayer p in DartsMatch.MatchLayout.PlayerList)
             {
-                p = (DartsPlayer)d;
                 p.startLeg();
             }
 
@@ -100,7 +96,6 @@ namespace melrolor
                 case DartsMatch.GameStateEnum.Busy:
 
                     X01DartsPlayer activePlayer = (X01DartsPlayer)getActivePlayer();
-                    X01DartsPlayer previousPlayer = (X01DartsPlayer)getInactivePlayer();
 
                     
                     if (activePlayer != null)

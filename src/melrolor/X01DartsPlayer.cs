@@ -91,8 +91,6 @@ namespace melrolor
         /// </summary>
         public override Dart determineAndroidThrow()
         {
-            double dartPositionX = (this.MatchLayout.Dartboard.Location.Width / 2) + this.MatchLayout.Dartboard.Location.X;
-            double dartPositionY = (this.MatchLayout.Dartboard.Location.Height / 2) + this.MatchLayout.Dartboard.Location.Y;
 
             // The aim is written into the next unthrown slot of the current turn.
             Dart nextDartAim = this.GetDartAtIndex(currentTurn.ThrowCount);

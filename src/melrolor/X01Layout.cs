@@ -107,7 +107,7 @@ namespace melrolor
                 }
                 else
                 {
-                    spriteBatch.Draw(bustTexture, Dartboard.Position - new Vector2(310, (460 - (int)(bustTimer / 6))), null, new Color(bustColor,(byte)(alpha)), 0f, Vector2.Zero, 0.75f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(bustTexture, Dartboard.Position - new Vector2(310, (460 - (int)(bustTimer / 6))), null, new Color(bustColor,alpha), 0f, Vector2.Zero, 0.75f, SpriteEffects.None, 0.0f);
                 }
             }
             base.Draw(gameTime, spriteBatch);

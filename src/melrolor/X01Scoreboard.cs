@@ -44,10 +44,7 @@ namespace melrolor
 
         public override void Draw(GameTime gameTime, SpriteBatch s)
         {
-            int x = Location.Width;
             int y = Location.Y+48;
-
-            int spacer = 610;
 
             // Three players use the taller texture, drawn at 5/4 of the normal height.
             if (this.MatchLayout.PlayerList.Count == 3)
@@ -109,7 +106,6 @@ namespace melrolor
                 // Each player row sits 52 pixels below the previous one.
                 y += 52;
 
-                spacer += 30;
 
                 
             }
