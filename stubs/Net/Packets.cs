@@ -54,8 +54,7 @@ namespace Microsoft.Xna.Framework.Net
 
         public Vector2 ReadVector2()
         {
-            float x = ReadSingle();
-            return new Vector2(x, ReadSingle());
+            return new Vector2(ReadSingle(), ReadSingle());
         }
 
         // Replaces the content with one received packet, read from the start.
