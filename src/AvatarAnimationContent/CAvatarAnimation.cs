@@ -20,8 +20,7 @@ namespace AvatarAnimationContent
             if (bone_name.IndexOf("node-Bip01") >= 0)
             {
                 int end = bone_name.IndexOf('_', 11);
-                int id = int.Parse(bone_name.Substring(11, end - 11));
-                bone_id = id;
+                bone_id = int.Parse(bone_name.Substring(11, end - 11));
             }
             return bone_id;
         }

@@ -23,8 +23,7 @@ namespace AvatarAnimationContent
                 if (bone_name.IndexOf("Bip01") >= 0)
                 {
                     // the id is everything after the node name
-                    int id = int.Parse(bone_name.Substring(6));
-                    bone_id = id;
+                    bone_id = int.Parse(bone_name.Substring(6));
                 }
             }
             return bone_id;
