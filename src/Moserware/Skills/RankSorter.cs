@@ -40,13 +40,13 @@ namespace Moserware.Skills
 
             // Create a sorted list of teams and ranks. The trick is to use the ranks as the keys, 
             // so that when the list is sorted by key, we will have the sorted teams and ranks.
-            var unsortedTeamsAndRanks = teams.ToList();
+            var unsortedTeams = teams.ToList();
             // Teams are dictionary keys, so a repeated team keeps only its last rank. The array
             // slots it would have filled stay at their defaults.
             Dictionary<T, int> teamsAndRanks = new Dictionary<T, int>();
-            for (int i = 0; i < unsortedTeamsAndRanks.Count; i++)
+            for (int i = 0; i < unsortedTeams.Count; i++)
             {
-                T team = unsortedTeamsAndRanks[i];
+                T team = unsortedTeams[i];
                 int rank = teamRanks[i];
 
                 // Add the team and rank to the list

@@ -22,10 +22,10 @@ namespace Moserware.Skills.Elo
         {
             // Just like with the Bradley-Terry model, we can use a gaussian cumulative distribution
             // to calculate the probability of the player winning.
-            double normalizedDifference = playerRating - opponentRating;
+            double ratingDifference = playerRating - opponentRating;
             // The difference is divided by √2·β, the spread of the difference of two performances
             // that each have spread β. Equal ratings give 0.5.
-            return GaussianDistribution.CumulativeTo(normalizedDifference / (Math.Sqrt(2) * gameInfo.Beta));
+            return GaussianDistribution.CumulativeTo(ratingDifference / (Math.Sqrt(2) * gameInfo.Beta));
         }
     }
 }

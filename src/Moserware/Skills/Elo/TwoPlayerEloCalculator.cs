@@ -41,9 +41,9 @@ namespace Moserware.Skills.Elo
         protected virtual EloRating CalculateNewRating(GameInfo gameInfo, double selfRating, double opponentRating, PairwiseComparison selfToOpponentComparison)
         {
             double expectedProbability = GetPlayerWinProbability(gameInfo, selfRating, opponentRating);
-            double actualProbability = GetScoreFromComparison(selfToOpponentComparison);
+            double actualScore = GetScoreFromComparison(selfToOpponentComparison);
             double k = _KFactor.GetValueForRating(selfRating);
-            return new EloRating(selfRating + k * (actualProbability - expectedProbability));
+            return new EloRating(selfRating + k * (actualScore - expectedProbability));
         }
 
         private static double GetScoreFromComparison(PairwiseComparison comparison)

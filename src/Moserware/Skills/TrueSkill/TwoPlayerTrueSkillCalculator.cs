@@ -143,12 +143,12 @@ namespace Moserware.Skills.TrueSkill
             // The constant in front is the normalizing constant.
             double betaSquared = Square(gameInfo.Beta);
             // This holds the sum of the two players' variances, σ1² + σ2².
-            double sumMeansSquared = Square(player1Rating.StandardDeviation) + Square(player2Rating.StandardDeviation);
+            double sumOfVariances = Square(player1Rating.StandardDeviation) + Square(player2Rating.StandardDeviation);
 
-            double sqrt = Math.Sqrt(((2 * betaSquared) / (2 * betaSquared + sumMeansSquared)));            
+            double sqrt = Math.Sqrt(((2 * betaSquared) / (2 * betaSquared + sumOfVariances)));            
             // Equal means make this factor 1. With σ 8.333 each and β 4.1667, quality is √(34.72 /
             // 173.6) ≈ 0.447.
-            double expPart = Math.Exp((-1 * Square(player1Rating.Mean - player2Rating.Mean)) / (2 * (2 * betaSquared + sumMeansSquared)));
+            double expPart = Math.Exp((-1 * Square(player1Rating.Mean - player2Rating.Mean)) / (2 * (2 * betaSquared + sumOfVariances)));
             return sqrt * expPart;
         }
     }
