@@ -27,7 +27,7 @@ namespace Moserware.Skills.FactorGraphs
         /// </summary>
         public double Visit()
         {
-            // The root visit starts at depth -1 with maxDepth 0. The implementations shown only
+            // The root visit starts at depth -1 with maxDepth 0. The implementations here only
             // pass depth along and never compare it.
             return Visit(-1, 0);
         }
@@ -71,8 +71,7 @@ namespace Moserware.Skills.FactorGraphs
         {
             // The returned delta is the change the factor reports for this message update. Loops
             // use it to decide when to stop.
-            double delta = _Factor.UpdateMessage(_Index);
-            return delta;
+            return _Factor.UpdateMessage(_Index);
         }
     }
 
@@ -152,7 +151,6 @@ namespace Moserware.Skills.FactorGraphs
         /// </summary>
         public override double Visit(int depth, int maxDepth)
         {
-            int numberOfIterations = 1;
             // The child is always visited at least once. The loop ends only when a visit reports a
             // delta at or below _MaxDelta.
             double delta = _ScheduleToLoop.Visit(depth + 1, maxDepth);
@@ -160,7 +158,6 @@ namespace Moserware.Skills.FactorGraphs
             while(delta > _MaxDelta)
             {
                 delta = _ScheduleToLoop.Visit(depth + 1, maxDepth);
-                numberOfIterations++;
             }
 
             // The returned delta is always at or below _MaxDelta.

@@ -42,12 +42,12 @@ namespace Moserware.Skills.TrueSkill.Layers
                 //// See if the teams drew or someone beat someone else
                 bool isDraw = (_TeamRanks[i] == _TeamRanks[i + 1]);
 
-                var currentTeam = InputVariablesGroups[i][0];
+                var difference = InputVariablesGroups[i][0];
                 // Tied ranks get a within-margin factor, and different ranks get a greater-than
                 // factor on the performance difference.
                 GaussianFactor factor = isDraw
-                    ? (GaussianFactor)new GaussianWithinFactor(_Epsilon, currentTeam)
-                    : new GaussianGreaterThanFactor(_Epsilon, currentTeam);
+                    ? new GaussianWithinFactor(_Epsilon, difference)
+                    : new GaussianGreaterThanFactor(_Epsilon, difference);
 
                 AddLayerFactor(factor);
             }
